@@ -8,7 +8,7 @@ namespace CRM.Dal
     using Microsoft.Practices.EnterpriseLibrary.Data;
     using CRM.Common;
     using System.Data.Common;
-    using Common.Data;
+    using global::Common.Data;
 
 
     /// <summary>

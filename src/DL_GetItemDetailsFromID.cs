@@ -7,7 +7,7 @@ namespace CRM.Dal
     using Microsoft.Practices.EnterpriseLibrary.Data;
     using System.Data;
     using System.Data.Common;
-    using Common.Data;
+    using global::Common.Data;
 
     /// <summary>
     /// Fetches item details by item and company id for filling combo boxes.

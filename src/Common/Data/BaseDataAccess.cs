@@ -212,7 +212,7 @@ namespace Common.Data
             }
         }
 
-        public IDataReader execute(string spName, object[] Parameter)
+        public IDataReader execute(string spName, params object[] Parameter)
         {
             try
             {
