@@ -1,0 +1,32 @@
+using System.Data;
+using Microsoft.Practices.EnterpriseLibrary.Data;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace CRM.Dal.Tests
+{
+    /// <summary>
+    /// Direct SQL against the test database, for setting up rows and reading back what a job stored.
+    /// </summary>
+    public static class Db
+    {
+        public static int Exec(string sql)
+        {
+            Database db = DatabaseFactory.CreateDatabase();
+            return db.ExecuteNonQuery(db.GetSqlStringCommand(sql));
+        }
+
+        public static DataTable Rows(string sql)
+        {
+            Database db = DatabaseFactory.CreateDatabase();
+            return db.ExecuteDataSet(db.GetSqlStringCommand(sql)).Tables[0];
+        }
+
+        public static object Scalar(string sql)
+        {
+            DataTable table = Rows(sql);
+            return table.Rows.Count == 0 ? null : table.Rows[0][0];
+        }
+    }
+}
