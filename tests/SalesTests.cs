@@ -27,19 +27,18 @@ namespace CRM.Dal.Tests.Sales
 
         private static int Count(string from) => Int("SELECT COUNT(*) FROM " + from);
 
+        private static string Counts(params string[] from) => string.Join("|", Array.ConvertAll(from, Count));
+
         private static readonly DateTime Day = new DateTime(2026, 12, 14);
 
-        private static NewLead Lead(string company, string city)
+        private static NewLead Lead(string company, string city) => new NewLead
         {
-            return new NewLead
-            {
-                vcrEnquiryCode = "E-" + company, CompanyName = company, vcrFullName = "Ann " + company,
-                Mobile = "98", Email = company + "@x.in", City = city, vcrShortDesc = "pumps",
-                dtEnquiryDate = Day, dtFollowUpDate = Day.AddDays(3), BitActiveForQuotation = 1, bitflag = 0,
-                Country = "India", ProspectOrClient = "Prospect", FAX = "22", CallType = "Hot", Status = "Open",
-                AnsStatus = "Yes"
-            };
-        }
+            vcrEnquiryCode = "E-" + company, CompanyName = company, vcrFullName = "Ann " + company,
+            Mobile = "98", Email = company + "@x.in", City = city, vcrShortDesc = "pumps",
+            dtEnquiryDate = Day, dtFollowUpDate = Day.AddDays(3), BitActiveForQuotation = 1, bitflag = 0,
+            Country = "India", ProspectOrClient = "Prospect", FAX = "22", CallType = "Hot", Status = "Open",
+            AnsStatus = "Yes"
+        };
 
         private static T[] Many<T>(int n) where T : new()
         {
@@ -49,7 +48,7 @@ namespace CRM.Dal.Tests.Sales
             return items;
         }
 
-        /// <summary>Saves two leads (Acme with two products, Bolt with one) and returns Acme's id.</summary>
+        // Two leads: Acme with two products, Bolt with one; returns Acme's id.
         private int TwoLeads()
         {
             Clean("crm_enquiry", "crm_enquiry_product");
@@ -58,15 +57,12 @@ namespace CRM.Dal.Tests.Sales
             return Int("SELECT EnquiryId FROM crm_enquiry WHERE CompanyName = 'Acme'");
         }
 
-        private static Task NewTask(string customer, int assign)
+        private static Task NewTask(string customer, int assign) => new Task
         {
-            return new Task
-            {
-                intAssignId = assign, intProjectId = 3, intAssignById = 4, vcrCreated = "sam", Subject = "Call " + customer,
-                RelatedTo = "Enquiry", CustomerName = customer, dtDueDate = Day, dtReminderDate = Day.AddDays(-1),
-                numAmount = 12.5, dtCreateDate = Day.AddDays(-7)
-            };
-        }
+            intAssignId = assign, intProjectId = 3, intAssignById = 4, vcrCreated = "sam", Subject = "Call " + customer,
+            RelatedTo = "Enquiry", CustomerName = customer, dtDueDate = Day, dtReminderDate = Day.AddDays(-1),
+            numAmount = 12.5, dtCreateDate = Day.AddDays(-7)
+        };
 
         private void TwoTasks()
         {
@@ -120,10 +116,7 @@ namespace CRM.Dal.Tests.Sales
             Assert.Equal("E-Acme|Acme|Ann Acme|98|Acme@x.in|Pune|pumps|India|Prospect|22|Hot|Open|Yes",
                 string.Join("|", r.EnquiryCode, r.CompanyName, r.FirstName, r.Mobile, r.Email, r.CityName, r.ShortDesc,
                     r.Country, r.ProspectOrClient, r.Fax, r.vcrDealStage, r.vcrStatus, r.AnsStatus));
-            Assert.Equal(Day.ToString(), r.EnquiryDate);
-            Assert.Equal(Day.AddDays(3).ToString(), r.FollowUpDate);
-            Assert.Equal(1, r.BitActiveForQuotation);
-            Assert.Equal(0, r.bitflag);
+            Assert.Equal(Day + "|" + Day.AddDays(3) + "|1|0", string.Join("|", r.EnquiryDate, r.FollowUpDate, r.BitActiveForQuotation, r.bitflag));
             Assert.Equal(2, SearchEnquiry.SearchRecord(new EnquirySearch()).Count);
             Assert.Empty(SearchEnquiry.SearchRecord(new EnquirySearch { CompanyName = "None" }));
         }
@@ -143,11 +136,8 @@ namespace CRM.Dal.Tests.Sales
             TwoTasks();
             SearchResultTask t = Assert.Single(SearchEnquiry.SearchRecordTask(new EnquirySearch { CompanyName = "Bolt" }));
             Assert.Equal(Int("SELECT intTaskId FROM crm_task WHERE CustomerName = 'Bolt'"), t.intTaskId);
-            Assert.Equal("Call Bolt|Enquiry|Bolt", t.vcrSubject + "|" + t.vcrRelatedTo + "|" + t.vcrCustomerName);
-            Assert.Equal(Day.ToString(), t.dtDueDate);
-            Assert.Equal(Day.AddDays(-1).ToString(), t.dtReminderDate);
-            Assert.Equal(Day.AddDays(-7).ToString(), t.dtCreateDate);
-            Assert.Equal(12.5, t.numAmount);
+            Assert.Equal("Call Bolt|Enquiry|Bolt|" + 12.5 + "|" + Day + "|" + Day.AddDays(-1) + "|" + Day.AddDays(-7), string.Join("|",
+                t.vcrSubject, t.vcrRelatedTo, t.vcrCustomerName, t.numAmount, t.dtDueDate, t.dtReminderDate, t.dtCreateDate));
             Assert.Equal(2, SearchEnquiry.SearchRecordTask(new EnquirySearch()).Count);
         }
 
@@ -195,14 +185,12 @@ namespace CRM.Dal.Tests.Sales
             CleanClients();
             CONSTANTVALUE.Decider = "CRM";
             string id = Client("Acme", "Pune", 2), other = Client("Bolt", "Goa", 1);
-            Assert.Equal(0, ret);
-            Assert.Equal(0, aff);
+            Assert.Equal("0|0", ret + "|" + aff);
             int client = Int("SELECT intClientId FROM crm_enquiry WHERE EnquiryId = " + id);
             Assert.Equal("Acme", Db.Scalar("SELECT CompanyName FROM crm_enquiry WHERE EnquiryId = " + id));
             Assert.Equal("CRM", Db.Scalar("SELECT vcrDecider FROM crm_new_client WHERE intClientId = " + client));
-            Assert.Equal(2, Count("crm_destination WHERE intClientId = " + client));
-            Assert.Equal(1, Count("crm_person WHERE intClientId = " + client));
-            Assert.Equal(1, Count("crm_enquiry_product WHERE EnquiryId = " + id));
+            Assert.Equal("2|1|1", Counts("crm_destination WHERE intClientId = " + client, "crm_person WHERE intClientId = " + client,
+                "crm_enquiry_product WHERE EnquiryId = " + id));
 
             NewLead lead = Lead("Acme", "Nashik");
             lead.EnquiryId = int.Parse(id);
@@ -213,8 +201,7 @@ namespace CRM.Dal.Tests.Sales
 
             Assert.Equal(id, DLnewClientEntity.DeleteRecord(en, lead, new Product(), Many<DestinationEntity>(0), new Customer(), ref ret, ref aff, ref err));
             Assert.Equal(other, Db.Scalar("SELECT GROUP_CONCAT(EnquiryId) FROM crm_enquiry").ToString());
-            Assert.Equal("1|1|1", Db.Scalar("SELECT CONCAT((SELECT COUNT(*) FROM crm_new_client), '|', " +
-                "(SELECT COUNT(*) FROM crm_destination), '|', (SELECT COUNT(*) FROM crm_person))"));
+            Assert.Equal("1|1|1", Counts("crm_new_client", "crm_destination", "crm_person"));
         }
 
         [Fact]
@@ -252,14 +239,11 @@ namespace CRM.Dal.Tests.Sales
             Assert.Equal(2, DLnewClientEntity.GetNewLead().Tables[0].Rows.Count);
         }
 
-        private static Quotation Quote(int enquiry, string code)
+        private static Quotation Quote(int enquiry, string code) => new Quotation
         {
-            return new Quotation
-            {
-                intEnquiryId = enquiry, vcrQuotationCode = code, dtQuotationDate = Day, intTypeOfQuo = 2, numGrandTotal = 1500.5,
-                intQuotationFirstLevel = 1, intQuotationSecondLevel = 2, intQuotationThirdLevel = 3
-            };
-        }
+            intEnquiryId = enquiry, vcrQuotationCode = code, dtQuotationDate = Day, intTypeOfQuo = 2, numGrandTotal = 1500.5,
+            intQuotationFirstLevel = 1, intQuotationSecondLevel = 2, intQuotationThirdLevel = 3
+        };
 
         private static void CleanQuotes() => Clean("crm_quotation", "crm_quotation_product", "crm_quotation_tax", "crm_quotation_expenses");
 
@@ -267,13 +251,10 @@ namespace CRM.Dal.Tests.Sales
         public void QuotationForSalesOrderIsSavedWithoutTaxes()
         {
             CleanQuotes();
-            QuotationProduct[] two = Many<QuotationProduct>(2);
             Quatation_Tax[] tax = Many<Quatation_Tax>(1);
-            int id = DLQuotation.AddRecord(Quote(1, "Q1"), two, tax, ref ret, ref aff, ref err);
-            int other = DLQuotation.AddRecordnew(Quote(2, "Q2"), two, tax, ref ret, ref aff, ref err);
-            Assert.Equal(0, ret);
-            Assert.Equal(0, aff);
-            Assert.Equal(other, Int("SELECT MAX(intQuotationId) FROM crm_quotation"));
+            int id = DLQuotation.AddRecord(Quote(1, "Q1"), Many<QuotationProduct>(2), tax, ref ret, ref aff, ref err);
+            int other = DLQuotation.AddRecordnew(Quote(2, "Q2"), Many<QuotationProduct>(2), tax, ref ret, ref aff, ref err);
+            Assert.Equal("0|0|" + other, ret + "|" + aff + "|" + Int("SELECT MAX(intQuotationId) FROM crm_quotation"));
             Assert.Equal("Q1", Db.Scalar("SELECT vcrQuotationCode FROM crm_quotation WHERE intQuotationId = " + id));
             Assert.Equal(2, Count("crm_quotation_product WHERE intQuotationId = " + id));
             Assert.Equal(0, Count("crm_quotation_tax"));
@@ -297,22 +278,19 @@ namespace CRM.Dal.Tests.Sales
             Quatation_Expenses[] expenses = Many<Quatation_Expenses>(1);
             int id = Dal_Quotation.AddRecord(Quote(1, "Q1"), Many<QuotationProduct>(1), taxes, expenses, ref ret, ref aff, ref err);
             int other = Dal_Quotation.AddRecord(Quote(2, "Q2"), Many<QuotationProduct>(1), taxes, expenses, ref ret, ref aff, ref err);
-            Assert.Equal(0, ret);
-            Assert.Equal(0, aff);
-            Assert.Equal(2, Count("crm_quotation_tax WHERE intQuotationId = " + id));
-            Assert.Equal(1, Count("crm_quotation_expenses WHERE intQuotationId = " + id));
+            Assert.Equal("0|0", ret + "|" + aff);
+            string rows = "crm_quotation_tax WHERE intQuotationId = " + id, expenseRows = "crm_quotation_expenses WHERE intQuotationId = " + id;
+            Assert.Equal("2|1", Counts(rows, expenseRows));
 
             Quotation changed = Quote(1, "Q1b");
             changed.intQuotationId = id;
             Assert.Equal(id, Dal_Quotation.ModifyRecord(changed, Many<QuotationProduct>(1), Many<Quatation_Tax>(1), Many<Quatation_Expenses>(0), ref ret, ref aff, ref err));
             Assert.Equal("Q1b", Db.Scalar("SELECT vcrQuotationCode FROM crm_quotation WHERE intQuotationId = " + id));
-            Assert.Equal(1, Count("crm_quotation_tax WHERE intQuotationId = " + id));
-            Assert.Equal(0, Count("crm_quotation_expenses WHERE intQuotationId = " + id));
+            Assert.Equal("1|0", Counts(rows, expenseRows));
 
             Assert.Equal(id, Dal_Quotation.DeleteRecord(changed, Many<QuotationProduct>(0), Many<Quatation_Tax>(0), Many<Quatation_Expenses>(0), ref ret, ref aff, ref err));
             Assert.Equal(other, Int("SELECT GROUP_CONCAT(intQuotationId) FROM crm_quotation"));
-            Assert.Equal("1|2|1", Db.Scalar("SELECT CONCAT((SELECT COUNT(*) FROM crm_quotation_product), '|', " +
-                "(SELECT COUNT(*) FROM crm_quotation_tax), '|', (SELECT COUNT(*) FROM crm_quotation_expenses))"));
+            Assert.Equal("1|2|1", Counts("crm_quotation_product", "crm_quotation_tax", "crm_quotation_expenses"));
         }
 
         [Fact]
@@ -348,12 +326,9 @@ namespace CRM.Dal.Tests.Sales
             Db.Exec("INSERT INTO crm_quotation (intEnquiryId, vcrQuotationCode, numGrandTotal) VALUES (" + bolt + ", 'Q2', 10)");
 
             QuotationSearchResult r = Assert.Single(DLQuotationSearch.SearchRecord(new QuotationSearch { intEnquiryId = acme }));
-            Assert.Equal(id, r.intQuotationId);
-            Assert.Equal(acme, r.intEnquiryId);
-            Assert.Equal("E-Acme|Q1|2|Acme", string.Join("|", r.vcrEnquiryCode, r.vcrQuotationCode, r.intTypeOfQuo, r.vcrCompanyName));
-            Assert.Equal(Day.ToString(), r.dtQuotationDate);
-            Assert.Equal(1500.5, r.numGrandTotal);
-            Assert.Equal(123, r.intQuotationFirstLevel * 100 + r.intQuotationSecondLevel * 10 + r.intQuotationThirdLevel);
+            Assert.Equal(id + "|" + acme + "|E-Acme|Q1|2|Acme|" + 1500.5 + "|1|2|3|" + Day, string.Join("|", r.intQuotationId, r.intEnquiryId,
+                r.vcrEnquiryCode, r.vcrQuotationCode, r.intTypeOfQuo, r.vcrCompanyName, r.numGrandTotal, r.intQuotationFirstLevel,
+                r.intQuotationSecondLevel, r.intQuotationThirdLevel, r.dtQuotationDate));
 
             var all = DLQuotationSearch.SearchRecord(new QuotationSearch());
             Assert.Equal(2, all.Count);
@@ -363,14 +338,11 @@ namespace CRM.Dal.Tests.Sales
         private static void CleanOrders() => Clean("crm_sales_order", "crm_sales_order_drec", "crm_sales_order_add_drec", "crm_sales_order_incentive_user",
                 "crm_sales_order_file", "crm_sales_order_item_parameter");
 
-        private static SalesOrder Order(int consignee, DateTime date)
+        private static SalesOrder Order(int consignee, DateTime date) => new SalesOrder
         {
-            return new SalesOrder
-            {
-                dtSalesOrderDate = date, intConsignee_Id = consignee, SOStatus = 1, PendingApproveStatus = "P", intUserId = 8,
-                ExpiryDays = 30, intCompany_Id = 1, intCompany_Accounting_Year_ID = 2, intLocation_ID = 3
-            };
-        }
+            dtSalesOrderDate = date, intConsignee_Id = consignee, SOStatus = 1, PendingApproveStatus = "P", intUserId = 8,
+            ExpiryDays = 30, intCompany_Id = 1, intCompany_Accounting_Year_ID = 2, intLocation_ID = 3
+        };
 
         private static SalesOrderDrec Line(int item, int size) => new SalesOrderDrec { intItemId = item, intSizeId = size };
 
@@ -389,9 +361,8 @@ namespace CRM.Dal.Tests.Sales
             Assert.Equal(0, ret);
             Assert.True(aff > 0);
             int id = Int("SELECT intSalesOrderId FROM crm_sales_order WHERE intConsignee_Id = 11");
-            Assert.Equal("2|1|1|1|2", Db.Scalar("SELECT CONCAT_WS('|'," +
-                string.Join(",", Array.ConvertAll(new[] { "drec", "add_drec", "incentive_user", "file", "item_parameter" },
-                    t => "(SELECT COUNT(*) FROM crm_sales_order_" + t + " WHERE intSalesOrderId = " + id + ")")) + ")"));
+            Assert.Equal("2|1|1|1|2", Counts(Array.ConvertAll(new[] { "drec", "add_drec", "incentive_user", "file", "item_parameter" },
+                t => "crm_sales_order_" + t + " WHERE intSalesOrderId = " + id)));
 
             SalesOrder changed = Order(11, Day);
             changed.intSalesOrderId = id;
@@ -450,9 +421,9 @@ namespace CRM.Dal.Tests.Sales
             aff = 5;
             Offline(() =>
             {
-                DLNewLead.AddRecord(Lead("Acme", "Pune"), Many<Product>(1), ref ret, ref aff, ref err);
+                DLNewLead.AddRecord(new NewLead(), Many<Product>(1), ref ret, ref aff, ref err);
                 AssertFailed(occur);
-                Assert.Equal("", DLnewClientEntity.AddRecord(new NewClientEntity(), new NewLead(), new Product(), Many<DestinationEntity>(0), new Customer(), ref ret, ref aff, ref err));
+                Assert.Equal("", Client("Acme", "Pune", 0));
                 AssertFailed(occur);
                 DLnewClientEntity.AddRecord1(new NewClientEntity(), new NewLead(), Many<Product>(0), Many<DestinationEntity>(0), new Customer(), ref ret, ref aff, ref err);
                 AssertFailed(occur);
