@@ -189,6 +189,7 @@ namespace CRM.Dal.Tests.Sales
             int client = Int("SELECT intClientId FROM crm_enquiry WHERE EnquiryId = " + id);
             Assert.Equal("Acme", Db.Scalar("SELECT CompanyName FROM crm_enquiry WHERE EnquiryId = " + id));
             Assert.Equal("CRM", Db.Scalar("SELECT vcrDecider FROM crm_new_client WHERE intClientId = " + client));
+            CONSTANTVALUE.Decider = null;
             Assert.Equal("2|1|1", Counts("crm_destination WHERE intClientId = " + client, "crm_person WHERE intClientId = " + client,
                 "crm_enquiry_product WHERE EnquiryId = " + id));
 
