@@ -15,21 +15,23 @@ namespace CRM.Dal.Tests.Accounts
 
         private static DateTime D(int month, int day) => new DateTime(2026, month, day);
 
-        private static string Col(DataTable t, string column) =>
-            string.Join(",", t.Rows.Cast<DataRow>().Select(r => Convert.ToString(r[column], CultureInfo.InvariantCulture)));
+        private static string Col(DataTable t, params string[] columns) => string.Join(",", t.Rows.Cast<DataRow>().Select(r =>
+            string.Join(":", columns.Select(c => Convert.ToString(r[c], CultureInfo.InvariantCulture)))));
 
         private static string Q(string sql)
         {
             DataTable t = Db.Rows(sql);
-            return Col(t, t.Columns[0].ColumnName);
+            return Col(t, t.Columns.Cast<DataColumn>().Select(c => c.ColumnName).ToArray());
         }
 
         private static T[] N<T>(int count) where T : new() => Enumerable.Range(0, count).Select(_ => new T()).ToArray();
 
+        private static T[] Twice<T>(T item) => new[] { item, item };
+
         [Fact]
         public void DropDownListsReturnTheRowsSeededForTheirKey()
         {
-            Dal_Incentives dal = new Dal_Incentives();
+            var dal = new Dal_Incentives();
             Assert.Equal("Monthly,Quarterly,Half Yearly,Yearly", Col(dal.BindingPeriods().Tables[0], "vcrText"));
             Assert.Equal("1,2", Col(dal.BindIncentiveAchievementMode().Tables[0], "intValue"));
             Assert.Equal("Individual,Group", Col(dal.BindIncentiveTargetMode("7").Tables[0], "vcrText"));
@@ -45,9 +47,9 @@ namespace CRM.Dal.Tests.Accounts
             Assert.True(aff >= 2);
             Dal_Bank.DLInsertUpdateRecord(2, Banks(21), ref aff, ref ret, ref err, "I");
             Dal_Bank.DLInsertUpdateRecord(1, Banks(13), ref aff, ref ret, ref err, "U");
-            Assert.Equal("1:13,2:21", Q("SELECT CONCAT(intLedgerId, ':', intBankId) FROM acc_bank ORDER BY intBankId"));
+            Assert.Equal("1:13,2:21", Q("SELECT intLedgerId, intBankId FROM acc_bank ORDER BY intBankId"));
             Dal_Bank.DLInsertUpdateRecord(2, Banks(), ref aff, ref ret, ref err, "D");
-            Assert.Equal("1:13", Q("SELECT CONCAT(intLedgerId, ':', intBankId) FROM acc_bank"));
+            Assert.Equal("1:13", Q("SELECT intLedgerId, intBankId FROM acc_bank"));
         }
 
         private DataTable Invoice(int company, int location, int siLines) => Dal_FinalInvoice.AddRecord(
@@ -60,9 +62,8 @@ namespace CRM.Dal.Tests.Accounts
             int first = Convert.ToInt32(Invoice(1, 1, 2).Rows[0]["intFinalInvoiceId"]);
             int second = Convert.ToInt32(Invoice(1, 1, 1).Rows[0]["intFinalInvoiceId"]);
             Assert.Equal(0, ret);
-            Assert.Equal("2,1", Q($"SELECT COUNT(*) FROM acc_final_invoice_si_product WHERE intFinalInvoiceId IN ({first}, {second}) GROUP BY intFinalInvoiceId ORDER BY intFinalInvoiceId"));
-            Assert.Equal("2", Q($"SELECT COUNT(*) FROM acc_final_invoice_acc_drec WHERE intFinalInvoiceId = {second}"));
-            Assert.Equal("1", Q($"SELECT COUNT(*) FROM acc_final_invoice_dc_product WHERE intFinalInvoiceId = {first}"));
+            foreach (var (lines, counts) in new[] { ("si_product", "2,1"), ("dc_product", "1,1"), ("acc_drec", "2,2") })
+                Assert.Equal(counts, Q($"SELECT COUNT(*) FROM acc_final_invoice_{lines} WHERE intFinalInvoiceId IN ({first}, {second}) GROUP BY intFinalInvoiceId ORDER BY intFinalInvoiceId"));
         }
 
         [Fact]
@@ -90,7 +91,7 @@ namespace CRM.Dal.Tests.Accounts
             else Dal_Incentives.Deleterecords(h, d, g, x, headerId, ref aff, ref err, company);
         }
 
-        private static void ClearIncentives() => Db.Exec("DELETE FROM acc_incentive_header; DELETE FROM acc_incentive_details; DELETE FROM acc_incentive_group; DELETE FROM acc_incentive_deduction");
+        private static void ClearIncentives() => Db.Exec("DELETE FROM acc_incentive_header; DELETE FROM acc_incentive_details");
 
         [Fact]
         public void IncentiveSchemesAreAddedViewedUpdatedAndDeleted()
@@ -101,13 +102,10 @@ namespace CRM.Dal.Tests.Accounts
             Assert.Equal("", err);
             string[] ids = Q("SELECT intIncentiveHeaderId FROM acc_incentive_header ORDER BY 1").Split(',');
             DataSet view = Dal_Incentives.ViewRecord(N<Incentive_Header>(0), N<Incentive_Details>(0), N<group_Details>(0), N<Deduction_Details>(0), ids[0], ref aff, ref err, 1);
-            Assert.Equal(4, view.Tables.Count);
-            Assert.Equal("1", Col(view.Tables[0], "intCompany_Id"));
-            Assert.Equal("7,8", Col(view.Tables[1], "intEmployeeId"));
-            Assert.Equal("1,2", view.Tables[2].Rows.Count + "," + view.Tables[3].Rows.Count);
+            Assert.Equal("1|7,8|1|2", string.Join("|", Col(view.Tables[0], "intCompany_Id"), Col(view.Tables[1], "intEmployeeId"), view.Tables[2].Rows.Count, view.Tables[3].Rows.Count));
             Scheme("U", ids[0], 1, 1, 7, 60);
             Scheme("D", ids[1], 2, 1);
-            Assert.Equal(ids[0] + ":7:60.00", Q("SELECT CONCAT(intIncentiveHeaderId, ':', intEmployeeId, ':', numIncentiveAmount) FROM acc_incentive_details"));
+            Assert.Equal(ids[0] + ":7:60.00", Q("SELECT intIncentiveHeaderId, intEmployeeId, numIncentiveAmount FROM acc_incentive_details"));
             Assert.Equal(ids[0], Q("SELECT intIncentiveHeaderId FROM acc_incentive_header"));
         }
 
@@ -119,9 +117,7 @@ namespace CRM.Dal.Tests.Accounts
             Scheme("I", "", 1, 1, 7, 25);
             Scheme("I", "", 2, 1, 7, 1000);
             Scheme("I", "", 1, 2, 8, 1000);
-            DataTable t = Dal_Incentives.incentive(1, 1, D(1, 15)).Tables[0];
-            Assert.Equal("7,8", Col(t, "intEmployeeId"));
-            Assert.Equal("125.00,50.00", Col(t, "numTotalIncentive"));
+            Assert.Equal("7:125.00,8:50.00", Col(Dal_Incentives.incentive(1, 1, D(1, 15)).Tables[0], "intEmployeeId", "numTotalIncentive"));
             Assert.Empty(Dal_Incentives.incentive(1, 2, D(1, 15)).Tables[0].Rows);
         }
 
@@ -153,7 +149,7 @@ namespace CRM.Dal.Tests.Accounts
             Assert.Equal("2,1,1", Q("SELECT COUNT(*) FROM acc_amount_foll_drec GROUP BY intAmountFollId ORDER BY intAmountFollId"));
             Followup("U", int.Parse(ids[0]), 42, "Sales", (D(1, 11), 999));
             Followup("D", int.Parse(ids[1]), 43, "Purchase");
-            Assert.Equal("B-42:999.00,B-44:10.00", Q("SELECT CONCAT(m.vcrBillNo, ':', d.numPaidAmount) FROM acc_amount_foll m JOIN acc_amount_foll_drec d USING (intAmountFollId) ORDER BY m.intAmountFollId"));
+            Assert.Equal("B-42:999.00,B-44:10.00", Q("SELECT m.vcrBillNo, d.numPaidAmount FROM acc_amount_foll m JOIN acc_amount_foll_drec d USING (intAmountFollId) ORDER BY m.intAmountFollId"));
             Assert.Equal(ids[0] + "," + ids[0] + "," + ids[2] + "," + ids[2], Q("SELECT intAmountFollId FROM acc_payment_reference ORDER BY 1"));
         }
 
@@ -193,7 +189,7 @@ namespace CRM.Dal.Tests.Accounts
         {
             SeedFollowups();
             DataSet ds = PaymentFollowReport.GetPaymentFollow_Details("2026-01-31", "2026-01-01", ref ret, ref aff, ref err);
-            Assert.Equal("B-42:300.00,B-43:500.00", string.Join(",", ds.Tables[0].Rows.Cast<DataRow>().Select(r => r["vcrBillNo"] + ":" + r["numPaidAmount"])));
+            Assert.Equal("B-42:300.00,B-43:500.00", Col(ds.Tables[0], "vcrBillNo", "numPaidAmount"));
         }
 
         private static AMCPaymentTerms Term(int id, DateTime due, int location = 1) =>
@@ -206,7 +202,7 @@ namespace CRM.Dal.Tests.Accounts
             Dal_PaymentTerms.InsertAMCPayMentRecord(new[] { Term(1, D(1, 5)), Term(2, D(2, 5)) }, ref ret, ref aff, ref err);
             Assert.True(aff >= 2);
             Dal_PaymentTerms.UpdateAMCPayMentRecord(new[] { Term(2, D(3, 9)) }, ref ret, ref aff, ref err);
-            Assert.Equal("1:2026-01-05,2:2026-03-09", Q("SELECT CONCAT(intAMCPaymentTermsId, ':', DATE(dtDueDate)) FROM acc_amc_payment_terms ORDER BY 1"));
+            Assert.Equal("1:2026-01-05,2:2026-03-09", Q("SELECT intAMCPaymentTermsId, LEFT(dtDueDate, 10) FROM acc_amc_payment_terms ORDER BY 1"));
         }
 
         [Fact]
@@ -230,7 +226,7 @@ namespace CRM.Dal.Tests.Accounts
             PayTerms("Sales", "U", "5", 7);
             PayTerms("Purchase", "D", "5");
             Assert.Equal(0, ret);
-            Assert.Equal("4:Sales:6,7:Sales:5", Q("SELECT CONCAT(intPaymentTermsId, ':', vcrSalesOrPurchaseOrAMC, ':', intPayment_Related_Id) FROM acc_payment_terms ORDER BY 1"));
+            Assert.Equal("4:Sales:6,7:Sales:5", Q("SELECT intPaymentTermsId, vcrSalesOrPurchaseOrAMC, intPayment_Related_Id FROM acc_payment_terms ORDER BY 1"));
         }
 
         private string Person(string op, int id, string status) => Dal_Person.DLInsertUpdateRecord("Acme", "Other & Co", "moved", 100 + id, 7, status, 1,
@@ -245,7 +241,7 @@ namespace CRM.Dal.Tests.Accounts
             Person("I", 2, "Active");
             Person("U", 1, "Left");
             Person("D", 2, "");
-            Assert.Equal("1:101:7:Left:1:Acme:Other & Co:moved", Q("SELECT CONCAT_WS(':', intPersonId, intNewClientcode, intPastCompanycode, vcrStatus, intRbStatus, vcrPastCompanyName, vcrOtherCompanyName, vcrReasons) FROM acc_person"));
+            Assert.Equal("1:101:7:Left:1:Acme:Other & Co:moved", Q("SELECT intPersonId, intNewClientcode, intPastCompanycode, vcrStatus, intRbStatus, vcrPastCompanyName, vcrOtherCompanyName, vcrReasons FROM acc_person"));
         }
 
         [Fact]
@@ -256,16 +252,14 @@ namespace CRM.Dal.Tests.Accounts
             Assert.Throws<IndexOutOfRangeException>(() => new Common_Dal().getLedgerName(3));
         }
 
-        private static Ent_Sales_Allocation_drec[] Lines(int count) => N<Ent_Sales_Allocation_drec>(count);
-
         [Fact]
         public void SalesAllocationsAreAddedAndModifiedAndReturnTheirNumber()
         {
-            int first = Dal_SalesAllocation.AddRecord(N<Ent_Sales_Allocation>(1), Lines(2), ref ret, ref aff, ref err);
-            int second = Dal_SalesAllocation.AddRecord(N<Ent_Sales_Allocation>(1), Lines(3), ref ret, ref aff, ref err);
+            int first = Dal_SalesAllocation.AddRecord(N<Ent_Sales_Allocation>(1), N<Ent_Sales_Allocation_drec>(2), ref ret, ref aff, ref err);
+            int second = Dal_SalesAllocation.AddRecord(N<Ent_Sales_Allocation>(1), N<Ent_Sales_Allocation_drec>(3), ref ret, ref aff, ref err);
             Assert.True(first > 0 && second > first);
             var modified = new[] { new Ent_Sales_Allocation { intSalesAllocationId = first } };
-            Assert.Equal(first, Dal_SalesAllocation.ModifyRecord(modified, Lines(1), ref ret, ref aff, ref err));
+            Assert.Equal(first, Dal_SalesAllocation.ModifyRecord(modified, N<Ent_Sales_Allocation_drec>(1), ref ret, ref aff, ref err));
             Assert.Equal("1,3", Q($"SELECT COUNT(*) FROM acc_sales_allocation_drec WHERE intSalesAllocationId IN ({first}, {second}) GROUP BY intSalesAllocationId ORDER BY intSalesAllocationId"));
         }
 
@@ -288,7 +282,7 @@ namespace CRM.Dal.Tests.Accounts
         {
             SeedInwards();
             Assert.Equal(0, ret);
-            Assert.Equal("Service:1:11:4.000,Purchase:1:11:6.000", Q("SELECT CONCAT_WS(':', w.vcrInsertionType, w.intCostCentreId, p.intProductId, p.numQuantity) FROM acc_warehouse_inward w JOIN acc_warehouse_inward_product p USING (intWarehouseInwardId) ORDER BY w.intWarehouseInwardId LIMIT 2"));
+            Assert.Equal("Service:1:11:4.000,Purchase:1:11:6.000", Q("SELECT w.vcrInsertionType, w.intCostCentreId, p.intProductId, p.numQuantity FROM acc_warehouse_inward w JOIN acc_warehouse_inward_product p USING (intWarehouseInwardId) ORDER BY w.intWarehouseInwardId LIMIT 2"));
         }
 
         [Fact]
@@ -314,7 +308,7 @@ namespace CRM.Dal.Tests.Accounts
         {
             SeedInwards();
             DataTable t = Dl_StockRpt.GetWarehousewiseStockDetails(1, 1, D(1, 1), D(1, 31));
-            Assert.Equal("11:10.000,12:2.000", string.Join(",", t.Rows.Cast<DataRow>().Select(r => r["intProductId"] + ":" + r["numQuantity"])));
+            Assert.Equal("11:10.000,12:2.000", Col(t, "intProductId", "numQuantity"));
         }
 
         private static DC_Return_Main Dc(int id, string code, int consignee, DateTime date) => new DC_Return_Main
@@ -326,9 +320,8 @@ namespace CRM.Dal.Tests.Accounts
         private void SeedDcReturns()
         {
             Db.Exec("DELETE FROM acc_dc_return; DELETE FROM acc_dc_return_drec; DELETE FROM acc_dc_return_acc_drec; DELETE FROM acc_ledger; INSERT INTO acc_ledger VALUES (1, 'Alpha'), (2, 'Beta')");
-            DL_DC_Return.AddRecord(Dc(0, "R1", 1, D(1, 5)), new[] { Line(11, 3), Line(12, 1, true) }, N<DC_Return_Account_Drec>(2), ref ret, ref aff, ref err);
-            DL_DC_Return.AddRecord(Dc(0, "R2", 1, D(1, 9)), new[] { Line(11, 2) }, N<DC_Return_Account_Drec>(1), ref ret, ref aff, ref err);
-            DL_DC_Return.AddRecord(Dc(0, "R3", 2, D(1, 9)), new[] { Line(11, 40) }, N<DC_Return_Account_Drec>(1), ref ret, ref aff, ref err);
+            foreach (var (code, consignee, day, lines) in new[] { ("R1", 1, 5, new[] { Line(11, 3), Line(12, 1, true) }), ("R2", 1, 9, new[] { Line(11, 2) }), ("R3", 2, 9, new[] { Line(11, 40) }) })
+                DL_DC_Return.AddRecord(Dc(0, code, consignee, D(1, day)), lines, N<DC_Return_Account_Drec>(lines.Length), ref ret, ref aff, ref err);
         }
 
         [Fact]
@@ -338,8 +331,8 @@ namespace CRM.Dal.Tests.Accounts
             Assert.Equal(0, ret);
             string id = Q("SELECT intDC_Return_Id FROM acc_dc_return WHERE vcrDC_Return_Code = 'R1'");
             DL_DC_Return.UpdateRecord(Dc(int.Parse(id), "R1b", 2, D(1, 6)), new[] { Line(13, 5) }, N<DC_Return_Account_Drec>(1), ref ret, ref aff, ref err);
-            Assert.Equal(id + ":R1b:2:13:5.000", Q($"SELECT CONCAT_WS(':', m.intDC_Return_Id, m.vcrDC_Return_Code, m.intConsignee_Id, d.intProductId, d.numRetQtyFourth) FROM acc_dc_return m JOIN acc_dc_return_drec d USING (intDC_Return_Id) WHERE m.intDC_Return_Id = {id}"));
-            Assert.Equal("1,1,1", Q("SELECT COUNT(*) FROM acc_dc_return_acc_drec GROUP BY intDC_Return_Id ORDER BY intDC_Return_Id"));
+            Assert.Equal(id + ":R1b:2:13:5.000", Q($"SELECT m.intDC_Return_Id, m.vcrDC_Return_Code, m.intConsignee_Id, d.intProductId, d.numRetQtyFourth FROM acc_dc_return m JOIN acc_dc_return_drec d USING (intDC_Return_Id) WHERE m.intDC_Return_Id = {id}"));
+            Assert.Equal("1,1,1", Q("SELECT COUNT(*) FROM acc_dc_return_acc_drec GROUP BY intDC_Return_Id"));
         }
 
         [Fact]
@@ -361,7 +354,7 @@ namespace CRM.Dal.Tests.Accounts
         {
             SeedDcReturns();
             DataSet ds = Dl_StockRpt.GetLedgerwiseStockDetails(1, 1, D(1, 1), D(1, 31));
-            Assert.Equal("11:5.000,12:1.000", string.Join(",", ds.Tables[0].Rows.Cast<DataRow>().Select(r => r["intProductId"] + ":" + r["numRetQtyFourth"])));
+            Assert.Equal("11:5.000,12:1.000", Col(ds.Tables[0], "intProductId", "numRetQtyFourth"));
             Assert.Empty(Dl_StockRpt.GetLedgerwiseStockDetails(1, 1, D(1, 6), D(1, 8)).Tables[0].Rows);
         }
 
@@ -377,30 +370,26 @@ namespace CRM.Dal.Tests.Accounts
             ret = 0;
             Assert.Equal(("null", -2), (Person("I", 9, "x"), ret));
             Assert.StartsWith("System Error : Duplicate", err);
-            Assert.Equal("Fail", Dal_PaymentFollowup.DLInsertUpdateRecord("I", new[] { new Payment_Reference { intPaymentReferenceId = 9 }, new Payment_Reference { intPaymentReferenceId = 9 } },
+            Assert.Equal("Fail", Dal_PaymentFollowup.DLInsertUpdateRecord("I", Twice(new Payment_Reference { intPaymentReferenceId = 9 }),
                 new Ent_MstAmountFoll(), N<Ent_DrecAmountFoll>(0), ref ret, ref aff, ref err));
             Assert.StartsWith("System Error : Duplicate", err);
             PayTerms("Sales", "I", "1", 9, 9);
             Assert.Equal(-2, ret);
             Assert.StartsWith("System error occur contact admin. Duplicate", err);
-            Dal_PaymentTerms.InsertAMCPayMentRecord(new[] { Term(9, D(1, 1)), Term(9, D(1, 1)) }, ref ret, ref aff, ref err);
+            Dal_PaymentTerms.InsertAMCPayMentRecord(Twice(Term(9, D(1, 1))), ref ret, ref aff, ref err);
             Assert.Equal((-2, "System error occur contact admin"), (ret, err));
-            var si = new[] { new Ent_SIProduct { intSIProductId = 9 }, new Ent_SIProduct { intSIProductId = 9 } };
-            Assert.Empty(Dal_FinalInvoice.AddRecord(new Ent_FinalInvoice(), si, N<Ent_DCRetProduct>(0), N<DC_Return_Account_Drec>(0), ref ret, ref aff, ref err).Rows);
+            Assert.Empty(Dal_FinalInvoice.AddRecord(new Ent_FinalInvoice(), Twice(new Ent_SIProduct { intSIProductId = 9 }), N<Ent_DCRetProduct>(0), N<DC_Return_Account_Drec>(0), ref ret, ref aff, ref err).Rows);
             Assert.Equal((-2, "System error occur contact admin"), (ret, err));
-            var lines = new[] { new Ent_Sales_Allocation_drec { intSalesAllocationDrecId = 9 }, new Ent_Sales_Allocation_drec { intSalesAllocationDrecId = 9 } };
-            Assert.Equal(0, Dal_SalesAllocation.AddRecord(N<Ent_Sales_Allocation>(1), lines, ref ret, ref aff, ref err));
+            Assert.Equal(0, Dal_SalesAllocation.AddRecord(N<Ent_Sales_Allocation>(1), Twice(new Ent_Sales_Allocation_drec { intSalesAllocationDrecId = 9 }), ref ret, ref aff, ref err));
             Assert.Equal((-2, "System error occured contact admin"), (ret, err));
             var product = new Warehouse_Inward_Product { intWarehouseInwardProductId = 9 };
             dlWarehouse_IO.AddRecord("S", new Warehouse_Inward(), product, ref ret, ref aff, ref err);
             dlWarehouse_IO.AddRecord("S", new Warehouse_Inward(), product, ref ret, ref aff, ref err);
             Assert.Equal((-2, "System error occur contact admin"), (ret, err));
-            var dcLines = new[] { new DC_Return_Drec { intDC_Return_Drec_Id = 9 }, new DC_Return_Drec { intDC_Return_Drec_Id = 9 } };
-            DL_DC_Return.AddRecord(new DC_Return_Main(), dcLines, N<DC_Return_Account_Drec>(0), ref ret, ref aff, ref err);
+            DL_DC_Return.AddRecord(new DC_Return_Main(), Twice(new DC_Return_Drec { intDC_Return_Drec_Id = 9 }), N<DC_Return_Account_Drec>(0), ref ret, ref aff, ref err);
             Assert.Equal((-2, "System error occur contact admin"), (ret, err));
             aff = 77;
-            Dal_Incentives.Addrecords(Header(1), new[] { new Incentive_Details { intIncentiveDetailsId = 9 }, new Incentive_Details { intIncentiveDetailsId = 9 } },
-                N<group_Details>(0), N<Deduction_Details>(0), "", ref aff, ref err, 1);
+            Dal_Incentives.Addrecords(Header(1), Twice(new Incentive_Details { intIncentiveDetailsId = 9 }), N<group_Details>(0), N<Deduction_Details>(0), "", ref aff, ref err, 1);
             Assert.Equal(77, aff);
             Assert.StartsWith("Duplicate", err);
         }
