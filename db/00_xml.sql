@@ -38,14 +38,14 @@ BEGIN
     DECLARE cols TEXT;
     DECLARE vals TEXT;
     IF n > 0 THEN
-        SELECT GROUP_CONCAT('`', COLUMN_NAME, '`' ORDER BY ORDINAL_POSITION),
-               GROUP_CONCAT(IF(COLUMN_NAME = keycol, '@xml_key',
-                   CONCAT(IF(DATA_TYPE IN ('char', 'varchar', 'text', 'mediumtext', 'longtext'), 'xml_value', 'xml_scalar'),
-                          '(@xml_doc, CONCAT(@xml_row, ''['', @xml_i, '']/', COLUMN_NAME, '''))'))
-                   ORDER BY ORDINAL_POSITION)
-          INTO cols, vals
-          FROM information_schema.COLUMNS
-         WHERE TABLE_SCHEMA = DATABASE() AND TABLE_NAME = tbl;
+        -- SET rather than SELECT ... INTO, which would add one to the row count the caller sees.
+        SET cols = (SELECT GROUP_CONCAT('`', COLUMN_NAME, '`' ORDER BY ORDINAL_POSITION)
+                      FROM information_schema.COLUMNS WHERE TABLE_SCHEMA = DATABASE() AND TABLE_NAME = tbl);
+        SET vals = (SELECT GROUP_CONCAT(IF(COLUMN_NAME = keycol, '@xml_key',
+                        CONCAT(IF(DATA_TYPE IN ('char', 'varchar', 'text', 'mediumtext', 'longtext'), 'xml_value', 'xml_scalar'),
+                               '(@xml_doc, CONCAT(@xml_row, ''['', @xml_i, '']/', COLUMN_NAME, '''))'))
+                        ORDER BY ORDINAL_POSITION)
+                      FROM information_schema.COLUMNS WHERE TABLE_SCHEMA = DATABASE() AND TABLE_NAME = tbl);
         SET @xml_doc = doc, @xml_row = rowpath, @xml_key = keyval, @xml_i = 1;
         SET @xml_sql = CONCAT('INSERT INTO `', tbl, '` (', cols, ') VALUES (', vals, ')');
         PREPARE xml_stmt FROM @xml_sql;
