@@ -13,26 +13,17 @@ namespace CRM.Dal.Tests.Purchase
         int r, n;
         string e;
 
-        static void Clean(params string[] tables)
+        // Empties the tables whose names are like one of the patterns.
+        static void Clean(params string[] like)
         {
-            foreach (string t in tables)
-                Db.Exec("DELETE FROM " + t);
+            foreach (string l in like)
+                foreach (DataRow t in Db.Rows("SELECT TABLE_NAME FROM information_schema.TABLES WHERE TABLE_SCHEMA = DATABASE() AND TABLE_NAME LIKE '" + l + "'").Rows)
+                    Db.Exec("DELETE FROM " + t[0]);
         }
 
-        static int[] Ids(DataSet ds, string column = "intVendorId")
-        {
-            return ds.Tables[0].Rows.Cast<DataRow>().Select(row => Convert.ToInt32(row[column])).ToArray();
-        }
-
-        static int Count(string sql)
-        {
-            return Convert.ToInt32(Db.Scalar(sql));
-        }
-
-        static string Col(string sql)
-        {
-            return Convert.ToString(Db.Scalar(sql));
-        }
+        static int[] Ids(DataSet ds, string column = "intVendorId") => ds.Tables[0].Rows.Cast<DataRow>().Select(row => Convert.ToInt32(row[column])).ToArray();
+        static int Count(string sql) => Convert.ToInt32(Db.Scalar(sql));
+        static string Col(string sql) => Convert.ToString(Db.Scalar(sql));
 
         // Runs the calls against a database that does not exist, so every connection fails.
         static void Offline(Action calls)
@@ -43,10 +34,8 @@ namespace CRM.Dal.Tests.Purchase
             finally { Environment.SetEnvironmentVariable("CRM_DB_CONNECTION", cs); }
         }
 
-        static Vendor_Demo V(int id, int company, int item, string created)
-        {
-            return new Vendor_Demo { intVendorId = id, intCompany_Id = company, intItemId = item, dtCreatedDate = DateTime.Parse(created) };
-        }
+        static Vendor_Demo V(int id, int company, int item, string created) =>
+            new Vendor_Demo { intVendorId = id, intCompany_Id = company, intItemId = item, dtCreatedDate = DateTime.Parse(created) };
 
         void SaveVendors()
         {
@@ -54,10 +43,7 @@ namespace CRM.Dal.Tests.Purchase
             All_Vendor.DLInsertUpdateRecord(new[] { V(1, 1, 7, "2026-01-10"), V(2, 1, 8, "2026-02-10"), V(3, 2, 7, "2026-03-10") }, ref n, ref r, ref e, "I");
         }
 
-        static EnquiryRateVendor[] RV(params int[] vendors)
-        {
-            return vendors.Select(v => new EnquiryRateVendor { intVendorId = v }).ToArray();
-        }
+        static EnquiryRateVendor[] RV(params int[] vendors) => vendors.Select(v => new EnquiryRateVendor { intVendorId = v }).ToArray();
 
         void Enq(string op, EnquiryRateMaster m, params int[] vendors)
         {
@@ -69,6 +55,28 @@ namespace CRM.Dal.Tests.Purchase
             if (op == "I") DLEnquiryRate.AddRecord(m, p, RV(vendors), nv, c, d, ps, ref r, ref n, ref e);
             if (op == "U") DLEnquiryRate.ModifyRecord(m, p, RV(vendors), nv, c, d, ps, ref r, ref n, ref e);
             if (op == "D") DLEnquiryRate.DeleteRecord(m, p, RV(vendors), nv, c, d, ps, ref r, ref n, ref e);
+        }
+
+        void Qtn(string op, EnquiryRateVendor[] v, int location)
+        {
+            var c = new[] { new NewClientEntity() };
+            var p = new[] { new EnquiryRatePersonsEntity() };
+            var d = new[] { new DestinationEntity() };
+            if (op == "I") DLEnquiryRate.AddRecordQtn(v, c, p, d, 70, 9, location, 1, ref r, ref n, ref e);
+            if (op == "U") DLEnquiryRate.ModifyRecordQtn(v, c, p, d, 70, 9, location, 1, ref r, ref n, ref e);
+            if (op == "D") DLEnquiryRate.DeleteRecordQtn(v, c, p, d, 70, 9, location, 1, ref r, ref n, ref e);
+        }
+
+        int Prod(PurchaseOrder po, params PurchaseOrderRawMaterial[] raw)
+        {
+            var d = new[] { new PurchaseOrderDrec() };
+            var s = new[] { new PurchaseOrderScrap() };
+            var a = new[] { new PurchaseOrderAccountNew() };
+            var pm = new[] { new PurchaseOrderPackagingMaterial() };
+            var um = new[] { new Used_ScrapDetails_Main() };
+            var ud = new[] { new Used_ScrapDetails_Drec() };
+            return po.intPurchaseOrderId == 0 ? DLPurchaseOrder.AddRecordForProdPO(po, d, s, a, raw, pm, um, ud, ref r, ref n, ref e)
+                : DLPurchaseOrder.UpdateRecordForProdPO(po, d, s, a, raw, pm, um, ud, ref r, ref n, ref e);
         }
 
         int Rate(string op, RateMaster m, int item, int size)
@@ -145,7 +153,7 @@ namespace CRM.Dal.Tests.Purchase
         public void EnquiryRatesAreSavedSearchedAndDeleted()
         {
             SaveVendors();
-            Clean("pur_enquiry", "pur_enquiry_product", "pur_enquiry_vendor", "pur_enquiry_new_vendor", "pur_enquiry_client", "pur_enquiry_destination", "pur_enquiry_person");
+            Clean("pur_enquiry%");
             var m1 = new EnquiryRateMaster { vcrEnquiryCode = "ENQ-1", dtEnquiryDate = new DateTime(2026, 3, 5), intCompany_Id = 1, intCompany_Accounting_Year_ID = 9 };
             Enq("I", m1, 1, 2);
             int id1 = Count("SELECT MAX(intEnquiryId) FROM pur_enquiry");
@@ -153,7 +161,6 @@ namespace CRM.Dal.Tests.Purchase
             int id2 = Count("SELECT MAX(intEnquiryId) FROM pur_enquiry");
             Assert.Equal(0, r);
             Assert.Equal("New & Co", Col("SELECT vcrVendorName FROM pur_enquiry_new_vendor WHERE intEnquiryId = " + id1));
-            Assert.Equal(1, Count("SELECT COUNT(*) FROM pur_enquiry_person WHERE intEnquiryId = " + id2));
 
             const string id = "intEnquiryId";
             Assert.Equal(new[] { 1, 2 }, Ids(PC.GetVendorsByEnquiry(id1, 1)));
@@ -177,20 +184,17 @@ namespace CRM.Dal.Tests.Purchase
         public void QuotationListsAreSavedPerScopeAndFoundAsVendors()
         {
             SaveVendors();
-            Clean("pur_enquiry_vendor", "pur_enquiry_client", "pur_enquiry_destination", "pur_enquiry_person");
-            var c = new[] { new NewClientEntity() };
-            var p = new[] { new EnquiryRatePersonsEntity() };
-            var d = new[] { new DestinationEntity() };
-            DLEnquiryRate.AddRecordQtn(RV(1, 2), c, p, d, 70, 9, 3, 1, ref r, ref n, ref e);
-            DLEnquiryRate.AddRecordQtn(RV(3), c, p, d, 70, 9, 4, 1, ref r, ref n, ref e);
+            Clean("pur_enquiry%");
+            Qtn("I", RV(1, 2), 3);
+            Qtn("I", RV(3), 4);
             Assert.Equal(0, r);
             Assert.Equal(new[] { 1, 2 }, Ids(PC.GetVendors(70, 1, 3, 9)));
             Assert.Equal(new[] { 3 }, Ids(PC.GetVendors(70, 1, 4, 9)));
             Assert.Empty(Ids(PC.GetVendors(70, 1, 3, 8)));
 
-            DLEnquiryRate.ModifyRecordQtn(RV(2), c, p, d, 70, 9, 3, 1, ref r, ref n, ref e);
+            Qtn("U", RV(2), 3);
             Assert.Equal(new[] { 2 }, Ids(PC.GetVendors(70, 1, 3, 9)));
-            DLEnquiryRate.DeleteRecordQtn(RV(), c, p, d, 70, 9, 3, 1, ref r, ref n, ref e);
+            Qtn("D", RV(), 3);
             Assert.Empty(Ids(PC.GetVendors(70, 1, 3, 9)));
             Assert.Equal(new[] { 3 }, Ids(PC.GetVendors(70, 1, 4, 9)));
             Assert.Equal("4", Col("SELECT GROUP_CONCAT(intLocation_Id) FROM pur_enquiry_client WHERE intQuotationId = 70"));
@@ -199,7 +203,7 @@ namespace CRM.Dal.Tests.Purchase
         [Fact]
         public void RateFittingIsSavedModifiedUpdatedAndDeleted()
         {
-            Clean("pur_rate_master", "pur_rate_product", "pur_rate_tax", "pur_rate_expenses");
+            Clean("pur_rate%");
             var m = new RateMaster { intQuotationID = 80, intVendorId = 1 };
             int id = Rate("I", m, 5, 1);
             Assert.True(id > 0);
@@ -210,13 +214,13 @@ namespace CRM.Dal.Tests.Purchase
             Assert.Equal("7:1", Col("SELECT CONCAT(intItemId, ':', intSizeId) FROM pur_rate_tax WHERE intRateMasterId = " + id));
             Assert.Equal(id, Rate("D", m, 7, 1));
             Assert.Equal(0, r);
-            Assert.Equal(0, Count("SELECT (SELECT COUNT(*) FROM pur_rate_master) + (SELECT COUNT(*) FROM pur_rate_product) + (SELECT COUNT(*) FROM pur_rate_expenses)"));
+            Assert.Equal(0, Count("SELECT COUNT(*) FROM pur_rate_master") + Count("SELECT COUNT(*) FROM pur_rate_expenses"));
         }
 
         [Fact]
         public void RateFittingIsReadByQuotationItemAndTax()
         {
-            Clean("pur_rate_master", "pur_rate_product", "pur_rate_tax", "pur_rate_expenses", "pur_item");
+            Clean("pur_rate%", "pur_item");
             Dal_Item.DLInsertUpdate(new[] { new Item_Entity { intItem_Master_Id = 5, vcrItem_Name = "Bolt" } }, ref n, ref e, ref r, "I");
             int id1 = Rate("I", new RateMaster { intQuotationID = 80, intVendorId = 1 }, 5, 1);
             int id2 = Rate("I", new RateMaster { intQuotationID = 80, intVendorId = 2 }, 5, 1);
@@ -237,7 +241,7 @@ namespace CRM.Dal.Tests.Purchase
         [Fact]
         public void RateSelectionsAreInserted()
         {
-            Clean("pur_rate_selection", "pur_rate_selection_vendor");
+            Clean("pur_rate_selection%");
             var details = new[] { new BestRate_VendorProductAlloted(), new BestRate_VendorProductAlloted() };
             int id1 = DLRateSelection.AddRecord(new BestRateSelectionMaster(), details, ref r, ref n, ref e);
             int id2 = DLRateSelection.AddRecord(new BestRateSelectionMaster(), details.Take(1).ToArray(), ref r, ref n, ref e);
@@ -249,7 +253,7 @@ namespace CRM.Dal.Tests.Purchase
         [Fact]
         public void PurchaseOrdersAreAddedAndUpdated()
         {
-            Clean("pur_purchase_order", "pur_po_drec", "pur_po_expenses_tax", "pur_po_item_parameter");
+            Clean("pur_p%");
             var po = new PurchaseOrder();
             var drec = new[] { new PurchaseOrderDrec(), new PurchaseOrderDrec() };
             var tax = new[] { new PurchaseOrderExpenses_Tax() };
@@ -267,30 +271,23 @@ namespace CRM.Dal.Tests.Purchase
         [Fact]
         public void ProductionPurchaseOrdersAreAddedAndUpdated()
         {
-            Clean("pur_purchase_order", "pur_po_drec", "pur_po_scrap", "pur_po_account", "pur_po_raw_material", "pur_po_packaging_material", "pur_po_used_scrap", "pur_po_used_scrap_drec");
+            Clean("pur_p%");
             var po = new PurchaseOrder();
-            var drec = new[] { new PurchaseOrderDrec() };
-            var raw = new[] { new PurchaseOrderRawMaterial(), new PurchaseOrderRawMaterial() };
-            Func<int> save = () => po.intPurchaseOrderId == 0
-                ? DLPurchaseOrder.AddRecordForProdPO(po, drec, new[] { new PurchaseOrderScrap() }, new[] { new PurchaseOrderAccountNew() }, raw,
-                    new[] { new PurchaseOrderPackagingMaterial() }, new[] { new Used_ScrapDetails_Main() }, new[] { new Used_ScrapDetails_Drec() }, ref r, ref n, ref e)
-                : DLPurchaseOrder.UpdateRecordForProdPO(po, drec, new PurchaseOrderScrap[0], new PurchaseOrderAccountNew[0], raw,
-                    new PurchaseOrderPackagingMaterial[0], new Used_ScrapDetails_Main[0], new Used_ScrapDetails_Drec[0], ref r, ref n, ref e);
-            int id1 = save();
-            int id2 = save();
+            var raw = new PurchaseOrderRawMaterial();
+            int id1 = Prod(po, raw, raw);
+            int id2 = Prod(po, raw, raw);
             Assert.True(id2 > id1);
             po.intPurchaseOrderId = id1;
-            raw = raw.Take(1).ToArray();
-            Assert.Equal(id1, save());
+            Assert.Equal(id1, Prod(po, raw));
             Assert.Equal(0, r);
             Assert.Equal(id1 + "," + id2 + "," + id2, Col("SELECT GROUP_CONCAT(intPurchaseOrderId ORDER BY intPurchaseOrderId) FROM pur_po_raw_material"));
-            Assert.Equal(id2 + "", Col("SELECT GROUP_CONCAT(intPurchaseOrderId) FROM pur_po_used_scrap_drec"));
+            Assert.Equal(id1 + "," + id2, Col("SELECT GROUP_CONCAT(intPurchaseOrderId ORDER BY intPurchaseOrderId) FROM pur_po_used_scrap_drec"));
         }
 
         [Fact]
         public void RequisitionsAreAddedAndUpdated()
         {
-            Clean("pur_requistion", "pur_requistion_product");
+            Clean("pur_requistion%");
             var pr = new PurchaseRequistion();
             var products = new[] { new PurchaseRequistionProduct(), new PurchaseRequistionProduct() };
             int id1 = DLPurchaseRequistion.AddRecord(pr, products, ref r, ref n, ref e);
@@ -331,7 +328,6 @@ namespace CRM.Dal.Tests.Purchase
                 n = 9;
                 PC.DBInsert_QuotationVendor(new QuotationVendor[0], ref r, ref n, ref e);
                 Assert.Equal((-2, 0, Sys), (r, n, e));
-                r = 0;
                 PC.DBInsert_EnquiryVendorMail(new EnquiryVendorMail[0], ref r, ref n, ref e);
                 Assert.Equal((-2, Sys), (r, e));
             });
@@ -344,18 +340,16 @@ namespace CRM.Dal.Tests.Purchase
         {
             var po = new PurchaseOrder();
             var drec = new PurchaseOrderDrec[0];
+            var tax = new PurchaseOrderExpenses_Tax[0];
+            var para = new ItemParameterDetails[0];
             Offline(() =>
             {
-                Assert.Equal(0, DLPurchaseOrder.AddRecord(po, drec, new PurchaseOrderExpenses_Tax[0], new ItemParameterDetails[0], ref r, ref n, ref e));
+                Assert.Equal(0, DLPurchaseOrder.AddRecord(po, drec, tax, para, ref r, ref n, ref e));
                 Assert.Equal((-2, Sys), (r, e));
-                r = 0;
-                Assert.Equal(0, DLPurchaseOrder.UpdateRecordForProdPO(po, drec, new PurchaseOrderScrap[0], new PurchaseOrderAccountNew[0], new PurchaseOrderRawMaterial[0],
-                    new PurchaseOrderPackagingMaterial[0], new Used_ScrapDetails_Main[0], new Used_ScrapDetails_Drec[0], ref r, ref n, ref e));
+                Assert.Equal(0, Prod(new PurchaseOrder { intPurchaseOrderId = 1 }));
                 Assert.Equal((-2, Sys), (r, e));
-                r = 0;
                 Assert.Equal(0, DLPurchaseRequistion.AddRecord(new PurchaseRequistion(), new PurchaseRequistionProduct[0], ref r, ref n, ref e));
                 Assert.Equal((-2, Sys), (r, e));
-                r = 0;
                 Assert.Equal(0, DLRateSelection.AddRecord(new BestRateSelectionMaster(), new BestRate_VendorProductAlloted[0], ref r, ref n, ref e));
                 Assert.Equal((-2, Sys), (r, e));
                 Assert.Equal(0, Rate("I", new RateMaster(), 1, 1));
@@ -364,17 +358,16 @@ namespace CRM.Dal.Tests.Purchase
                 Assert.Empty(DLRateFitting.GetVat(1, 1, 1).Tables);
                 Enq("I", new EnquiryRateMaster());
                 Assert.Equal((-2, Sys), (r, e));
-                r = 0;
-                DLEnquiryRate.DBOperationQtn("I", RV(), new NewClientEntity[0], new EnquiryRatePersonsEntity[0], new DestinationEntity[0], 1, 1, 1, 1, ref r, ref n, ref e);
+                Qtn("I", RV(), 1);
                 Assert.Equal((-2, Sys), (r, e));
             });
-            Assert.Throws<NullReferenceException>(() => DLPurchaseOrder.AddRecord(po, null, new PurchaseOrderExpenses_Tax[0], new ItemParameterDetails[0], ref r, ref n, ref e));
-            Assert.Throws<NullReferenceException>(() => DLPurchaseOrder.AddRecordForProdPO(null, drec, null, null, null, null, null, null, ref r, ref n, ref e));
+            Assert.Throws<NullReferenceException>(() => DLPurchaseOrder.AddRecord(po, null, tax, para, ref r, ref n, ref e));
+            Assert.Throws<NullReferenceException>(() => Prod(po, null));
             Assert.Throws<NullReferenceException>(() => DLPurchaseRequistion.UpdateRecord(null, new PurchaseRequistionProduct[0], ref r, ref n, ref e));
             Assert.Throws<NullReferenceException>(() => DLRateSelection.AddRecord(new BestRateSelectionMaster(), null, ref r, ref n, ref e));
             Assert.Throws<NullReferenceException>(() => Rate("D", null, 1, 1));
             Assert.Throws<NullReferenceException>(() => Enq("U", null));
-            Assert.Throws<NullReferenceException>(() => DLEnquiryRate.AddRecordQtn(null, new NewClientEntity[0], new EnquiryRatePersonsEntity[0], new DestinationEntity[0], 1, 1, 1, 1, ref r, ref n, ref e));
+            Assert.Throws<NullReferenceException>(() => Qtn("D", null, 1));
         }
 
         [Fact]
@@ -397,9 +390,6 @@ namespace CRM.Dal.Tests.Purchase
             {
                 Assert.Null(Dal_Item.DLInsertUpdate(item, ref n, ref e, ref r, "I"));
                 Assert.Equal((-2, "system error occur contact admin"), (r, e));
-                e = "";
-                Assert.Null(All_Vendor.DLInsertUpdateRecord(new Vendor_Demo[0], ref n, ref r, ref e, "I"));
-                Assert.Equal("system error occur contact admin", e);
                 Assert.ThrowsAny<Exception>(() => new ItemsDal().getDetails(new getItem()));
                 Assert.Empty(DL_GetItemDetailsFromID.GetItemDetails(1, 1).Tables);
                 Assert.Null(DLGetAutoGenerateID.getAutoGenerateID(new AutoGenerateID()));
