@@ -178,11 +178,11 @@ END //
 
 CREATE PROCEDURE proc_Bind_sales_EnqsearchDetails(IN SearchFor VARCHAR(200), IN FromDate VARCHAR(40), IN ToDate VARCHAR(40))
 BEGIN
-    SELECT e.* FROM pur_enquiry e
+    SELECT e.* FROM crm_enquiry e
      WHERE (IFNULL(SearchFor, '') = '' OR e.vcrEnquiryCode LIKE CONCAT('%', SearchFor, '%'))
        AND (pur_date(FromDate) IS NULL OR e.dtEnquiryDate >= pur_date(FromDate))
        AND (pur_date(ToDate) IS NULL OR e.dtEnquiryDate < pur_date(ToDate) + INTERVAL 1 DAY)
-     ORDER BY e.intEnquiryId;
+     ORDER BY e.EnquiryId;
 END //
 
 -- ---------------------------------------------------------------- enquiry rates and quotations

@@ -150,6 +150,18 @@ namespace CRM.Dal.Tests.Purchase
         }
 
         [Fact]
+        public void SalesEnquiriesAreSearchedByCodeAndDate()
+        {
+            Clean("crm_enquiry%");
+            DLNewLead.AddRecord(new NewLead { vcrEnquiryCode = "ENQ-1", dtEnquiryDate = new DateTime(2026, 3, 5) }, new Product[0], ref r, ref n, ref e);
+            DLNewLead.AddRecord(new NewLead { vcrEnquiryCode = "ENQ-2", dtEnquiryDate = new DateTime(2026, 2, 1) }, new Product[0], ref r, ref n, ref e);
+            int id1 = Count("SELECT MIN(EnquiryId) FROM crm_enquiry");
+            Assert.Equal(new[] { id1, id1 + 1 }, Ids(PC.GetSalesEnqSearchDetail("ENQ", "", ""), "EnquiryId"));
+            Assert.Equal(new[] { id1 }, Ids(PC.GetSalesEnqSearchDetail("ENQ", "01/03/2026", ""), "EnquiryId"));
+            Assert.Equal(new[] { id1 + 1 }, Ids(PC.GetSalesEnqSearchDetail("ENQ-2", "", "2026-02-01"), "EnquiryId"));
+        }
+
+        [Fact]
         public void EnquiryRatesAreSavedSearchedAndDeleted()
         {
             SaveVendors();
@@ -168,8 +180,6 @@ namespace CRM.Dal.Tests.Purchase
             Assert.Equal(new[] { id1 }, Ids(PC.GetEnqQtnSearchDetail("ENQ", "2026-03-01", "2026-03-31", 1, 9), id));
             Assert.Equal(new[] { id2 }, Ids(PC.GetEnqQtnSearchDetail("", "", "", 2, 9), id));
             Assert.Empty(Ids(PC.GetEnqQtnSearchDetail("", "", "", 1, 8), id));
-            Assert.Equal(new[] { id1, id2 }, Ids(PC.GetSalesEnqSearchDetail("ENQ", "01/03/2026", ""), id));
-            Assert.Equal(new[] { id2 }, Ids(PC.GetSalesEnqSearchDetail("ENQ-2", "", ""), id));
 
             m1.intEnquiryId = id1;
             Enq("U", m1, 3);
