@@ -4,18 +4,27 @@ namespace CRM.Entity
 {
     public class BOMPackageDetails
     {
+        public int intBOMPackageDetailsID { get; set; }
+        public int intBOMID { get; set; }
     }
 
     public class BOMProcess
     {
+        public int intBOMProcessID { get; set; }
+        public int intBOMID { get; set; }
+        public int intProcessId { get; set; }
     }
 
     public class BOMProcessMaterial
     {
+        public int intBOMProcessMaterialID { get; set; }
+        public int intBOMID { get; set; }
     }
 
     public class BOMProcessScrap
     {
+        public int intBOMProcessScrapID { get; set; }
+        public int intBOMID { get; set; }
     }
 
     public class BatchProcess
@@ -41,10 +50,14 @@ namespace CRM.Entity
 
     public class BatchProcessItemDrec
     {
+        public int intBatchProcessItemID { get; set; }
+        public int intBatchProcessID { get; set; }
     }
 
     public class BillOfMaterialProductDrec
     {
+        public int intBOMDrecID { get; set; }
+        public int intBOMID { get; set; }
     }
 
     public class BillOfMaterial_Ent
@@ -72,38 +85,59 @@ namespace CRM.Entity
 
     public class CostSheet_Entity
     {
+        public int intCostSheetId { get; set; }
     }
 
     public class Ent_Inspection_Account_Drec
     {
+        public int intInspection_Account_Drec_ID { get; set; }
+        public int intInspection_ID { get; set; }
     }
 
     public class Ent_Inspection_Drec
     {
+        public int intInspection_Drec_ID { get; set; }
+        public int intInspection_ID { get; set; }
     }
 
     public class Ent_Inspection_Faulty
     {
+        public int intInspection_Faulty_ID { get; set; }
+        public int intInspection_ID { get; set; }
     }
 
     public class Ent_Inspection_Faulty_Account_Drec
     {
+        public int intInspection_Faulty_Account_Drec_ID { get; set; }
+        public int intInspection_ID { get; set; }
     }
 
     public class Ent_Inspection_Main
     {
+        public int intInspection_ID { get; set; }
+        public DateTime dtInspectionDate { get; set; }
+        public int intCompany_Accounting_Year_Id { get; set; }
+        public int intLocation_Id { get; set; }
+        public int intstatus { get; set; }
+        public string vcrLedgerName { get; set; }
     }
 
     public class Ent_mnf_RawMaterial_entry
     {
+        public int intRawMaterialEntryId { get; set; }
+        public int intBatchProcessID { get; set; }
     }
 
     public class Ent_mnf_prod_report_entry
     {
+        public int intProdReportEntryId { get; set; }
+        public int intBatchProcessID { get; set; }
     }
 
     public class Final_Formula
     {
+        public int intFinalFormulaId { get; set; }
+        public int intProcessId { get; set; }
     }
 
     public class GetBOM
@@ -114,14 +148,21 @@ namespace CRM.Entity
 
     public class ProcessCostFactors
     {
+        public int intProcessCostFactorsId { get; set; }
+        public int intProcessId { get; set; }
     }
 
     public class ProcessUnitCondition
     {
+        public int intProcessUnitConditionId { get; set; }
+        public int intProcessId { get; set; }
+        public int intCostFactorId { get; set; }
     }
 
     public class Process_Formula
     {
+        public int intProcessFormulaId { get; set; }
+        public int intProcessId { get; set; }
     }
 
     public class ProductionProcess_Ent
@@ -146,38 +187,55 @@ namespace CRM.Entity
 
     public class RawMaterialReceiptNote_DeptDrec
     {
+        public int intReceiptNoteDrecId { get; set; }
+        public int intReceiptNoteId { get; set; }
     }
 
     public class RawMaterialReceiptNote_DeptMain
     {
+        public int intReceiptNoteId { get; set; }
+        public int intIssueId { get; set; }
     }
 
     public class RawMaterialReceiptNote_DeptPending
     {
+        public int intReceiptNotePendingId { get; set; }
+        public int intReceiptNoteId { get; set; }
     }
 
     public class RawMaterialReceiveNoteForDept
     {
+        public int intReceiveNoteForDeptId { get; set; }
+        public int intIssueId { get; set; }
     }
 
     public class RejectReworkInhouseProduction_AccDrec_Entity
     {
+        public int intRejectReworkAccDrecId { get; set; }
+        public int intRejectReworkId { get; set; }
     }
 
     public class RejectReworkInhouseProduction_CrDrNote_Entity
     {
+        public int intRejectReworkCrDrNoteId { get; set; }
+        public int intRejectReworkId { get; set; }
     }
 
     public class RejectReworkInhouseProduction_Drec_Entity
     {
+        public int intRejectReworkDrecId { get; set; }
+        public int intRejectReworkId { get; set; }
     }
 
     public class RejectReworkInhouseProduction_Master_Entity
     {
+        public int intRejectReworkId { get; set; }
     }
 
     public class RejectReworkInhouseProduction_pakage_Entity
     {
+        public int intRejectReworkPakageId { get; set; }
+        public int intRejectReworkId { get; set; }
     }
 
     public class StockChk_Ent
@@ -201,6 +259,8 @@ namespace CRM.Entity
 
     public class VendorProcess_CFComponents
     {
+        public int intVendorProcessCFComponentsId { get; set; }
+        public int intVendorProcessId { get; set; }
     }
 
     public class VendorProcess_Ent
@@ -219,9 +279,13 @@ namespace CRM.Entity
 
     public class VendorProcess_Formula
     {
+        public int intVendorProcessFormulaId { get; set; }
+        public int intVendorProcessId { get; set; }
     }
 
     public class VendorProcess_Unit
     {
+        public int intVendorProcessUnitId { get; set; }
+        public int intVendorProcessId { get; set; }
     }
 }
