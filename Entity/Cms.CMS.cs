@@ -6,14 +6,22 @@ namespace CRM.Entity.CMS.Entity
     {
         public int intEnquiryId { get; set; }
         public int intQuotationId { get; set; }
+        public string vcrQuotationCode { get; set; }
+        public DateTime dtQuotationDate { get; set; }
+        public int intCustLedgerId { get; set; }
+        public string vcrVendorName { get; set; }
+        public string vcrCompanyName { get; set; }
+        public int bitFinalizeForAMC { get; set; }
     }
 
     public class AMCQuotationProductMaster
     {
+        public int intQuotationId { get; set; }
     }
 
     public class AccountCashBankDrecPending
     {
+        public int intTaskId { get; set; }
     }
 
     public class CMSReportClass
@@ -38,18 +46,24 @@ namespace CRM.Entity.CMS.Entity
 
     public class CompalintSearch
     {
+        public string AMCCode { get; set; }
+        public int CustomerId { get; set; }
     }
 
     public class Customer
     {
+        public int EnquiryId { get; set; }
     }
 
     public class DestinationEntity
     {
+        public int EnquiryId { get; set; }
     }
 
     public class TaskMaster
     {
+        public int intTaskId { get; set; }
+        public int intProjectId { get; set; }
     }
 
     public class TaskReport
@@ -67,5 +81,7 @@ namespace CRM.Entity.CMS.Entity
 
     public class TaskallocationDetails
     {
+        public int intAssignId { get; set; }
+        public int intTaskId { get; set; }
     }
 }

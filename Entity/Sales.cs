@@ -41,6 +41,8 @@ namespace CRM.Entity
 
     public class Product
     {
+        public string ItemName { get; set; }
+        public int Size { get; set; }
     }
 
     public class Quatation_Expenses

@@ -94,13 +94,11 @@ namespace CRM.Dal
                     List<AMCBindQuotnForInvoice> lst = new List<AMCBindQuotnForInvoice>();
                     while (idr.Read())
                     {
-                        // intEnquiryID is filled from the intQuotationID column, so both fields
-                        // hold the same value.
                         AMCBindQuotnForInvoice objbQI = new AMCBindQuotnForInvoice()
                         {
                             intQuotationID = Convert.ToInt32((idr["intQuotationID"]).ToString()),
                             vcrQuotationCode = idr["vcrQuotationCode"].ToString(),
-                            intEnquiryID = Convert.ToInt32((idr["intQuotationID"].ToString())),
+                            intEnquiryID = Convert.ToInt32((idr["intEnquiryID"].ToString())),
                             dtQuotationDate = idr["dtQuotationDate"].ToString(),
                             intCustLedgerID = Convert.ToInt32((idr["intCustLedgerID"]).ToString()),
                             vcrVendorName = idr["vcrVendorName"].ToString()
