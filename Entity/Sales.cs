@@ -75,6 +75,8 @@ namespace CRM.Entity
     {
         public int intProductId { get; set; }
         public int EnquiryId { get; set; }
+        public string ItemName { get; set; }
+        public int Size { get; set; }
     }
 
     public class Quatation_Expenses
