@@ -46,6 +46,12 @@ namespace CRM.Entity
     {
         public int intComplaintId { get; set; }
         public int AMCId { get; set; }
+        public int intCompany_Id { get; set; }
+        public int intCompany_Accounting_Year_ID { get; set; }
+        public int intLocation_ID { get; set; }
+        public int intCallStatus { get; set; }
+        public DateTime dtComplaintDate { get; set; }
+        public string SType { get; set; }
     }
 
     public class CreateWarranty

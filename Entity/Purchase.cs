@@ -164,6 +164,8 @@ namespace CRM.Entity
         public int intRateMasterId { get; set; }
         public int intQuotationID { get; set; }
         public int intVendorId { get; set; }
+        public string vcrRateType { get; set; }
+        public string vcrVendorCode { get; set; }
     }
 
     public class RateProduct

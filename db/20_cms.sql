@@ -46,7 +46,11 @@ CREATE TABLE cms_service_person (intServicePersonId INT AUTO_INCREMENT PRIMARY K
 CREATE TABLE cms_service_outward (intOutwardProductId INT AUTO_INCREMENT PRIMARY KEY, intServRec_ID INT);
 
 -- Complaints (DLCompaint): ComplaintDetails.
-CREATE TABLE cms_complaint (intComplaintId INT AUTO_INCREMENT PRIMARY KEY, AMCId INT);
+CREATE TABLE cms_complaint (
+    intComplaintId INT AUTO_INCREMENT PRIMARY KEY, AMCId INT, intCompany_Id INT,
+    intCompany_Accounting_Year_ID INT, intLocation_ID INT, intCallStatus INT, dtComplaintDate DATETIME,
+    SType VARCHAR(50)
+);
 
 -- Warranties/AMCs (dlSM_DC.Add_Warranty: CreateWarranty), read by the complaint search, the
 -- warranty look-ups, the customer details and the expiring-AMC list.

@@ -27,7 +27,8 @@ CREATE TABLE pur_enquiry_person (intEnquiryId INT,
     intQuotationId INT, intCompany_Id INT, intCompany_Accounting_Year_ID INT, intLocation_Id INT);
 
 -- Rate fitting (supplier rate quotes) and best-rate selection.
-CREATE TABLE pur_rate_master (intRateMasterId INT AUTO_INCREMENT PRIMARY KEY, intQuotationID INT, intVendorId INT);
+CREATE TABLE pur_rate_master (intRateMasterId INT AUTO_INCREMENT PRIMARY KEY, intQuotationID INT, intVendorId INT,
+    vcrRateType VARCHAR(20), vcrVendorCode VARCHAR(50));
 CREATE TABLE pur_rate_product (intRateMasterId INT, intItemId INT, intSizeId INT);
 CREATE TABLE pur_rate_tax (intRateMasterId INT, intItemId INT, intBrandId INT, intSizeId INT);
 CREATE TABLE pur_rate_expenses (intRateMasterId INT);
