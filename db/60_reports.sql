@@ -79,10 +79,10 @@ BEGIN
     SELECT p.* FROM cms_service_product p WHERE p.intServRec_ID = intServRec_ID ORDER BY p.intServiceProductId;
 END //
 
+-- An installation is a service record: the same report.
 CREATE PROCEDURE CMS_InstallationReport(IN intServRec_ID INT)
 BEGIN
-    SELECT s.* FROM cms_service s WHERE s.intServRec_ID = intServRec_ID;
-    SELECT p.* FROM cms_service_product p WHERE p.intServRec_ID = intServRec_ID ORDER BY p.intServiceProductId;
+    CALL ServiceReport(intServRec_ID);
 END //
 
 -- Complaints by company, accounting year, location, call status and date range (as given, time
