@@ -166,8 +166,8 @@ namespace CRM.Dal
                     CRMDb.AddInParameter(cmd, "@xmlQtnProduct", DbType.Xml, QProduct);
                     CRMDb.AddInParameter(cmd, "@QtnOprn", DbType.String, operationType);
 
-                    // Convert.ToInt32 turns a null result into 0, the same value returned on
-                    // failure; a DBNull throws and is caught below as a system error.
+                    // Convert.ToInt32 turns a null or DBNull result into 0, the same value
+                    // returned on failure.
                     returnval = Convert.ToInt32(cmd.ExecuteScalar());
                     CRMConn.Close();
 

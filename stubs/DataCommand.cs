@@ -80,10 +80,8 @@ namespace Microsoft.Practices.EnterpriseLibrary.Data
             {
                 do
                 {
-                    DataTable table = new DataTable();
-                    table.Load(reader);
-                    results.Tables.Add(table);
-                } while (!reader.IsClosed && reader.NextResult());
+                    results.Tables.Add().Load(reader);
+                } while (!reader.IsClosed);
             }
             CopyOutputs(command);
             if ((behavior & CommandBehavior.CloseConnection) != 0)

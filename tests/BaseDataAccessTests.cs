@@ -42,7 +42,7 @@ namespace CRM.Dal.Tests
         }
 
         [Fact]
-        public void ExecuteReturnsTheFirstResultAndCopiesOutputsBack()
+        public void ExecuteCopiesOutputsBackAndDataSetKeepsEveryResult()
         {
             dal.insert("test_note_add", new object[] { "a", 3 });
             dal.insert("test_note_add", new object[] { "b", 7 });
@@ -58,6 +58,11 @@ namespace CRM.Dal.Tests
             Assert.Equal(1, values[0]);
             Assert.Equal(10, Convert.ToInt32(values[1]));
             Assert.Equal("sum!", values[2]);
+
+            DataSet results = dal.executeDataSet("test_note_total", new object[] { 5, null, "sum" });
+            Assert.Equal(2, results.Tables.Count);
+            Assert.Equal(1, results.Tables[0].Rows.Count);
+            Assert.Equal("b", results.Tables[1].Rows[0]["note"]);
         }
 
         [Fact]

@@ -23,5 +23,6 @@ BEGIN
     SELECT SUM(amount) INTO total FROM test_note WHERE amount >= minimum;
     SET label = CONCAT(label, '!');
     SELECT id FROM test_note WHERE amount >= minimum ORDER BY id;
+    SELECT note FROM test_note WHERE amount >= minimum ORDER BY id;
 END //
 DELIMITER ;
