@@ -26,7 +26,9 @@ CREATE TABLE crm_enquiry (
 
 CREATE TABLE crm_enquiry_product (
     intProductId INT AUTO_INCREMENT PRIMARY KEY,
-    EnquiryId INT
+    EnquiryId INT,
+    ItemName VARCHAR(100),
+    Size INT
 );
 
 CREATE TABLE crm_new_client (
@@ -80,8 +82,6 @@ CREATE TABLE crm_vat (
     vcrVatType VARCHAR(50),
     numVatAmount DECIMAL(18, 2)
 );
-INSERT INTO crm_vat (intItemMasterId, intBrandId, intSizeId, vcrVatType, numVatAmount) VALUES
-    (1, 1, 1, 'VAT', 12.50), (1, 1, 2, 'CST', 2.00), (2, 1, 1, 'VAT', 5.00);
 
 CREATE TABLE crm_sales_order (
     intSalesOrderId INT AUTO_INCREMENT PRIMARY KEY,

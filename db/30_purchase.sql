@@ -19,9 +19,9 @@ CREATE TABLE pur_enquiry_product (intEnquiryId INT, intItemId INT);
 CREATE TABLE pur_enquiry_new_vendor (intEnquiryId INT, vcrVendorName VARCHAR(200));
 CREATE TABLE pur_enquiry_vendor (intEnquiryId INT, intVendorId INT,
     intQuotationId INT, intCompany_Id INT, intCompany_Accounting_Year_ID INT, intLocation_Id INT);
-CREATE TABLE pur_enquiry_client (intEnquiryId INT,
+CREATE TABLE pur_enquiry_client (intEnquiryId INT, intClientId INT,
     intQuotationId INT, intCompany_Id INT, intCompany_Accounting_Year_ID INT, intLocation_Id INT);
-CREATE TABLE pur_enquiry_destination (intEnquiryId INT,
+CREATE TABLE pur_enquiry_destination (intEnquiryId INT, intDestinationId INT, intClientId INT,
     intQuotationId INT, intCompany_Id INT, intCompany_Accounting_Year_ID INT, intLocation_Id INT);
 CREATE TABLE pur_enquiry_person (intEnquiryId INT,
     intQuotationId INT, intCompany_Id INT, intCompany_Accounting_Year_ID INT, intLocation_Id INT);
@@ -39,7 +39,7 @@ CREATE TABLE pur_rate_selection_vendor (intRateSelectionId INT);
 CREATE TABLE pur_purchase_order (intPurchaseOrderId INT AUTO_INCREMENT PRIMARY KEY);
 CREATE TABLE pur_po_drec (intPurchaseOrderId INT);
 CREATE TABLE pur_po_expenses_tax (intPurchaseOrderId INT);
-CREATE TABLE pur_po_item_parameter (intPurchaseOrderId INT);
+CREATE TABLE pur_po_item_parameter (intPurchaseOrderId INT, intParameterId INT);
 CREATE TABLE pur_po_scrap (intPurchaseOrderId INT);
 CREATE TABLE pur_po_account (intPurchaseOrderId INT);
 CREATE TABLE pur_po_raw_material (intPurchaseOrderId INT);

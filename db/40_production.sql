@@ -395,7 +395,8 @@ BEGIN
 END //
 
 -- Stock check: the quantity of the production batches of the item (and its BOM's size) that
--- start within the dates. The item-kind flags have nothing stored here to filter on.
+-- start within the dates. The item-kind flags filter on the item's flags in pur_item, 0 meaning
+-- any, as usp_getItems does; intTesterItem is stored nowhere and is not read.
 CREATE PROCEDURE usp_prodctionCheck(IN intCompany_Id INT, IN intItem_Master_Id INT, IN intSizeID INT,
     IN intCostCentreId INT, IN intCompany_Accounting_Year_ID INT, IN fromDate VARCHAR(30), IN toDate VARCHAR(30),
     IN intintermidiateProduct INT, IN intSold INT, IN intPurchase INT, IN intMaterial INT, IN intTesterItem INT,
@@ -403,10 +404,17 @@ CREATE PROCEDURE usp_prodctionCheck(IN intCompany_Id INT, IN intItem_Master_Id I
 BEGIN
     SELECT IFNULL(SUM(bt.numQuantity), 0) AS numQuantity
       FROM prod_batch bt JOIN prod_bom b ON b.intBOMID = bt.intBOMID
+      LEFT JOIN pur_item i ON i.intItem_Master_Id = bt.intProdManufacured
      WHERE bt.intCompanyID = intCompany_Id AND bt.intProdManufacured = intItem_Master_Id AND b.intSizeId = intSizeID
        AND bt.intCostCenterID = intCostCentreId AND bt.intCompanyAccountingYearID = intCompany_Accounting_Year_ID
        AND bt.intLocationID = intLocation_Id
-       AND bt.dtStartDate >= CAST(fromDate AS DATE) AND bt.dtStartDate < CAST(toDate AS DATE) + INTERVAL 1 DAY;
+       AND bt.dtStartDate >= CAST(fromDate AS DATE) AND bt.dtStartDate < CAST(toDate AS DATE) + INTERVAL 1 DAY
+       AND (IFNULL(intintermidiateProduct, 0) = 0 OR i.intintermidiateProduct = intintermidiateProduct)
+       AND (IFNULL(intSold, 0) = 0 OR i.intSold = intSold)
+       AND (IFNULL(intPurchase, 0) = 0 OR i.intPurchase = intPurchase)
+       AND (IFNULL(intMaterial, 0) = 0 OR i.intMaterial = intMaterial)
+       AND (IFNULL(intTradingAndNonTrading, 0) = 0 OR i.intTradingAndNonTrading = intTradingAndNonTrading)
+       AND (IFNULL(intPackaging, 0) = 0 OR i.intPackaging = intPackaging);
 END //
 
 -- Cost sheet: rows whose key is stored are replaced, the others added; answers the row count.

@@ -22,7 +22,8 @@ CREATE TABLE acc_final_invoice (intFinalInvoiceId INT AUTO_INCREMENT PRIMARY KEY
     intCompany_Accounting_Year_ID INT, intLocation_ID INT);
 CREATE TABLE acc_final_invoice_si_product (intSIProductId INT AUTO_INCREMENT PRIMARY KEY, intFinalInvoiceId INT);
 CREATE TABLE acc_final_invoice_dc_product (intDCRetProductId INT AUTO_INCREMENT PRIMARY KEY, intFinalInvoiceId INT);
-CREATE TABLE acc_final_invoice_acc_drec (intDC_Return_Acc_Drec_Id INT AUTO_INCREMENT PRIMARY KEY, intFinalInvoiceId INT);
+CREATE TABLE acc_final_invoice_acc_drec (intDC_Return_Acc_Drec_Id INT AUTO_INCREMENT PRIMARY KEY, intFinalInvoiceId INT,
+    intDC_Return_Id INT);
 
 CREATE TABLE acc_incentive_header (intIncentiveHeaderId INT AUTO_INCREMENT PRIMARY KEY, intCompany_Id INT,
     intCompany_Accounting_Year_ID INT, dtFromDate DATETIME, dtToDate DATETIME);

@@ -15,7 +15,7 @@ class Program
             Email = "asha@acme.example", City = "Pune", Country = "India", vcrShortDesc = "Two pump sets",
             dtEnquiryDate = DateTime.Today, dtFollowUpDate = DateTime.Today.AddDays(7), CallType = "Hot", Status = "Open"
         };
-        Product[] products = { new Product(), new Product() };
+        Product[] products = { new Product { ItemName = "Pump set", Size = 50 }, new Product { ItemName = "Pump set", Size = 75 } };
 
         int retVal = 0, affectedRecords = 0;
         string errorDescription = "";
@@ -41,7 +41,7 @@ class Program
         Console.WriteLine("Loaded: " + row["vcrEnquiryCode"] + ", " + row["vcrShortDesc"] + ", follow up on "
             + ((DateTime)row["dtFollowUpDate"]).ToShortDateString());
         foreach (DataRow product in loaded.Tables[1].Rows)
-            Console.WriteLine("  product line " + product["intProductId"] + " of enquiry " + product["EnquiryId"]);
+            Console.WriteLine("  product line " + product["intProductId"] + ": " + product["ItemName"] + ", size " + product["Size"]);
         return 0;
     }
 }

@@ -54,7 +54,8 @@ namespace CRM.Dal.Tests.Accounts
 
         private DataTable Invoice(int company, int location, int siLines) => Dal_FinalInvoice.AddRecord(
             new Ent_FinalInvoice { intCompany_Id = company, intCompany_Accounting_Year_ID = 1, intLocation_ID = location },
-            N<Ent_SIProduct>(siLines), N<Ent_DCRetProduct>(1), N<DC_Return_Account_Drec>(2), ref ret, ref aff, ref err);
+            N<Ent_SIProduct>(siLines), N<Ent_DCRetProduct>(1), new[] { new DC_Return_Account_Drec { intDC_Return_Id = 30 + siLines },
+            new DC_Return_Account_Drec { intDC_Return_Id = 40 + siLines } }, ref ret, ref aff, ref err);
 
         [Fact]
         public void FinalInvoiceIsSavedWithItsLinesAndItsIdComesBack()
@@ -62,8 +63,9 @@ namespace CRM.Dal.Tests.Accounts
             int first = Convert.ToInt32(Invoice(1, 1, 2).Rows[0]["intFinalInvoiceId"]);
             int second = Convert.ToInt32(Invoice(1, 1, 1).Rows[0]["intFinalInvoiceId"]);
             Assert.Equal(0, ret);
-            foreach (var (lines, counts) in new[] { ("si_product", "2,1"), ("dc_product", "1,1"), ("acc_drec", "2,2") })
+            foreach (var (lines, counts) in new[] { ("si_product", "2,1"), ("dc_product", "1,1") })
                 Assert.Equal(counts, Q($"SELECT COUNT(*) FROM acc_final_invoice_{lines} WHERE intFinalInvoiceId IN ({first}, {second}) GROUP BY intFinalInvoiceId ORDER BY intFinalInvoiceId"));
+            Assert.Equal("32,42,31,41", Q($"SELECT intDC_Return_Id FROM acc_final_invoice_acc_drec WHERE intFinalInvoiceId IN ({first}, {second}) ORDER BY intDC_Return_Acc_Drec_Id"));
         }
 
         [Fact]

@@ -357,6 +357,22 @@ namespace CRM.Dal.Tests.Production
             Assert.Equal("12.000", Col(new StockChk_Dal().getQuantity(f).Tables[0], "numQuantity"));
             f.intCostCentreId = 9;
             Assert.Equal("0.000", Col(new StockChk_Dal().getQuantity(f).Tables[0], "numQuantity"));
+
+            // The item-kind flags filter through the item's stored flags; 0 means any.
+            Db.Exec("DELETE FROM pur_item");
+            Dal_Item.DLInsertUpdate(new[] { new Item_Entity { intItem_Master_Id = 10, intintermidiateProduct = 1, intSold = 2, intPurchase = 3,
+                intMaterial = 4, intTradingAndNonTrading = 5, intPackaging = 6 } }, ref affected, ref error, ref retVal, "I");
+            Func<StockChk_Ent> flags = () => new StockChk_Ent { intCompany_Id = 1, intItem_Master_Id = 10, intSizeID = 3, intCostCentreId = 4,
+                intCompany_Accounting_Year_ID = 3, fromDate = "2026-01-01", toDate = "2026-01-31", intLocation_Id = 2,
+                intintermidiateProduct = 1, intSold = 2, intPurchase = 3, intMaterial = 4, intTesterItem = 7, intTradingAndNonTrading = 5, intPackaging = 6 };
+            Assert.Equal("12.000", Col(new StockChk_Dal().getQuantity(flags()).Tables[0], "numQuantity"));
+            foreach (Action<StockChk_Ent> wrong in new Action<StockChk_Ent>[] { x => x.intintermidiateProduct = 9, x => x.intSold = 9,
+                x => x.intPurchase = 9, x => x.intMaterial = 9, x => x.intTradingAndNonTrading = 9, x => x.intPackaging = 9 })
+            {
+                f = flags();
+                wrong(f);
+                Assert.Equal("0.000", Col(new StockChk_Dal().getQuantity(f).Tables[0], "numQuantity"));
+            }
         }
 
         [Fact]

@@ -45,12 +45,18 @@ namespace CRM.Dal.Tests.Purchase
 
         static EnquiryRateVendor[] RV(params int[] vendors) => vendors.Select(v => new EnquiryRateVendor { intVendorId = v }).ToArray();
 
+        // A client k and a destination k + 100 of client k + 200, and how they were stored.
+        static NewClientEntity[] C(int k) => new[] { new NewClientEntity { intClientId = k } };
+        static DestinationEntity[] Dest(int k) => new[] { new DestinationEntity { intDestinationId = k + 100, intClientId = k + 200 } };
+        static string Stored(string where) => Col("SELECT GROUP_CONCAT(intClientId) FROM pur_enquiry_client WHERE " + where) + "|"
+            + Col("SELECT GROUP_CONCAT(intDestinationId, ':', intClientId) FROM pur_enquiry_destination WHERE " + where);
+
         void Enq(string op, EnquiryRateMaster m, params int[] vendors)
         {
             var p = new[] { new EnquiryRateProduct { intItemId = 5 } };
             var nv = new[] { new EnquiryRateNewVendor { vcrVendorName = "New & Co" } };
-            var c = new[] { new NewClientEntity() };
-            var d = new[] { new DestinationEntity() };
+            var c = C(40 + vendors.Length);
+            var d = Dest(40 + vendors.Length);
             var ps = new[] { new EnquiryRatePersonsEntity() };
             if (op == "I") DLEnquiryRate.AddRecord(m, p, RV(vendors), nv, c, d, ps, ref r, ref n, ref e);
             if (op == "U") DLEnquiryRate.ModifyRecord(m, p, RV(vendors), nv, c, d, ps, ref r, ref n, ref e);
@@ -59,9 +65,9 @@ namespace CRM.Dal.Tests.Purchase
 
         void Qtn(string op, EnquiryRateVendor[] v, int location)
         {
-            var c = new[] { new NewClientEntity() };
+            var c = C(location * 10 + v.Length);
             var p = new[] { new EnquiryRatePersonsEntity() };
-            var d = new[] { new DestinationEntity() };
+            var d = Dest(location * 10 + v.Length);
             if (op == "I") DLEnquiryRate.AddRecordQtn(v, c, p, d, 70, 9, location, 1, ref r, ref n, ref e);
             if (op == "U") DLEnquiryRate.ModifyRecordQtn(v, c, p, d, 70, 9, location, 1, ref r, ref n, ref e);
             if (op == "D") DLEnquiryRate.DeleteRecordQtn(v, c, p, d, 70, 9, location, 1, ref r, ref n, ref e);
@@ -173,6 +179,7 @@ namespace CRM.Dal.Tests.Purchase
             int id2 = Count("SELECT MAX(intEnquiryId) FROM pur_enquiry");
             Assert.Equal(0, r);
             Assert.Equal("New & Co", Col("SELECT vcrVendorName FROM pur_enquiry_new_vendor WHERE intEnquiryId = " + id1));
+            Assert.Equal("42|142:242", Stored("intEnquiryId = " + id1));
 
             const string id = "intEnquiryId";
             Assert.Equal(new[] { 1, 2 }, Ids(PC.GetVendorsByEnquiry(id1, 1)));
@@ -184,6 +191,7 @@ namespace CRM.Dal.Tests.Purchase
             m1.intEnquiryId = id1;
             Enq("U", m1, 3);
             Assert.Equal(new[] { 3 }, Ids(PC.GetVendorsByEnquiry(id1, 2)));
+            Assert.Equal("41|141:241", Stored("intEnquiryId = " + id1));
             Enq("D", m1);
             Assert.Equal(0, r);
             Assert.Equal("ENQ-2", Col("SELECT GROUP_CONCAT(vcrEnquiryCode) FROM pur_enquiry"));
@@ -202,8 +210,10 @@ namespace CRM.Dal.Tests.Purchase
             Assert.Equal(new[] { 3 }, Ids(PC.GetVendors(70, 1, 4, 9)));
             Assert.Empty(Ids(PC.GetVendors(70, 1, 3, 8)));
 
+            Assert.Equal("32|132:232", Stored("intLocation_Id = 3"));
             Qtn("U", RV(2), 3);
             Assert.Equal(new[] { 2 }, Ids(PC.GetVendors(70, 1, 3, 9)));
+            Assert.Equal("31|131:231", Stored("intLocation_Id = 3"));
             Qtn("D", RV(), 3);
             Assert.Empty(Ids(PC.GetVendors(70, 1, 3, 9)));
             Assert.Equal(new[] { 3 }, Ids(PC.GetVendors(70, 1, 4, 9)));
@@ -267,15 +277,17 @@ namespace CRM.Dal.Tests.Purchase
             var po = new PurchaseOrder();
             var drec = new[] { new PurchaseOrderDrec(), new PurchaseOrderDrec() };
             var tax = new[] { new PurchaseOrderExpenses_Tax() };
-            var para = new[] { new ItemParameterDetails() };
+            var para = new[] { new ItemParameterDetails { intParameterId = 6 } };
             int id1 = DLPurchaseOrder.AddRecord(po, drec, tax, para, ref r, ref n, ref e);
             int id2 = DLPurchaseOrder.AddRecord(po, drec, tax, para, ref r, ref n, ref e);
             Assert.True(id2 > id1);
             po.intPurchaseOrderId = id1;
+            para[0].intParameterId = 8;
             Assert.Equal(id1, DLPurchaseOrder.UpdateRecord(po, drec.Take(1).ToArray(), tax, para, ref r, ref n, ref e));
             Assert.Equal(0, r);
             Assert.Equal(id1 + "," + id2 + "," + id2, Col("SELECT GROUP_CONCAT(intPurchaseOrderId ORDER BY intPurchaseOrderId) FROM pur_po_drec"));
-            Assert.Equal(2, Count("SELECT COUNT(*) FROM pur_purchase_order JOIN pur_po_item_parameter USING (intPurchaseOrderId)"));
+            Assert.Equal(id1 + ":8," + id2 + ":6", Col("SELECT GROUP_CONCAT(intPurchaseOrderId, ':', intParameterId ORDER BY intPurchaseOrderId) "
+                + "FROM pur_purchase_order JOIN pur_po_item_parameter USING (intPurchaseOrderId)"));
         }
 
         [Fact]

@@ -48,12 +48,26 @@ namespace CRM.Dal.Tests.Sales
             return items;
         }
 
+        // n products named item1, item2, ... of sizes 10, 20, ...
+        private static Product[] Products(string item, int n)
+        {
+            Product[] products = Many<Product>(n);
+            for (int i = 0; i < n; i++)
+            {
+                products[i].ItemName = item + (i + 1);
+                products[i].Size = 10 * (i + 1);
+            }
+            return products;
+        }
+
+        private static string Items(DataTable products) => string.Join(",", Array.ConvertAll(products.Select(), p => p["ItemName"] + ":" + p["Size"]));
+
         // Two leads: Acme with two products, Bolt with one; returns Acme's id.
         private int TwoLeads()
         {
             Clean("crm_enquiry", "crm_enquiry_product");
-            DLNewLead.AddRecord(Lead("Acme", "Pune"), Many<Product>(2), ref ret, ref aff, ref err);
-            DLNewLead.AddRecord(Lead("Bolt", "Goa"), Many<Product>(1), ref ret, ref aff, ref err);
+            DLNewLead.AddRecord(Lead("Acme", "Pune"), Products("Pump", 2), ref ret, ref aff, ref err);
+            DLNewLead.AddRecord(Lead("Bolt", "Goa"), Products("Fan", 1), ref ret, ref aff, ref err);
             return Int("SELECT EnquiryId FROM crm_enquiry WHERE CompanyName = 'Acme'");
         }
 
@@ -83,9 +97,9 @@ namespace CRM.Dal.Tests.Sales
 
             NewLead changed = Lead("Acme", "Nashik");
             changed.EnquiryId = acme;
-            DLNewLead.ModifyRecord(changed, Many<Product>(1), ref ret, ref aff, ref err);
+            DLNewLead.ModifyRecord(changed, Products("Valve", 1), ref ret, ref aff, ref err);
             Assert.Equal("Nashik", Db.Scalar("SELECT City FROM crm_enquiry WHERE EnquiryId = " + acme));
-            Assert.Equal(1, Count("crm_enquiry_product WHERE EnquiryId = " + acme));
+            Assert.Equal("Valve1:10", Items(DLNewLead.GetNewLead(acme).Tables[1]));
 
             DLNewLead.DeleteRecord(changed, Many<Product>(0), ref ret, ref aff, ref err);
             Assert.Equal(2, aff);
@@ -99,7 +113,7 @@ namespace CRM.Dal.Tests.Sales
             int acme = TwoLeads();
             DataSet one = DLNewLead.GetNewLead(acme);
             Assert.Equal(Day, One(one.Tables[0])["dtEnquiryDate"]);
-            Assert.Equal(2, one.Tables[1].Rows.Count);
+            Assert.Equal("Pump1:10,Pump2:20", Items(one.Tables[1]));
             Assert.Equal(acme, Convert.ToInt32(one.Tables[1].Rows[1]["EnquiryId"]));
 
             DataSet all = DLNewLead.GetNewLead();
@@ -175,7 +189,7 @@ namespace CRM.Dal.Tests.Sales
         }
 
         private string Client(string company, string city, int destinations) => DLnewClientEntity.AddRecord(new NewClientEntity(),
-            Lead(company, city), new Product(), Many<DestinationEntity>(destinations), new Customer(), ref ret, ref aff, ref err);
+            Lead(company, city), new Product { ItemName = "Pump", Size = 40 }, Many<DestinationEntity>(destinations), new Customer(), ref ret, ref aff, ref err);
 
         private static void CleanClients() => Clean("crm_enquiry", "crm_enquiry_product", "crm_new_client", "crm_destination", "crm_person");
 
@@ -196,8 +210,9 @@ namespace CRM.Dal.Tests.Sales
             NewLead lead = Lead("Acme", "Nashik");
             lead.EnquiryId = int.Parse(id);
             NewClientEntity en = new NewClientEntity { intClientId = client };
-            Assert.Equal(id, DLnewClientEntity.ModifyRecord(en, lead, new Product(), Many<DestinationEntity>(1), new Customer(), ref ret, ref aff, ref err));
+            Assert.Equal(id, DLnewClientEntity.ModifyRecord(en, lead, new Product { ItemName = "Valve", Size = 15 }, Many<DestinationEntity>(1), new Customer(), ref ret, ref aff, ref err));
             Assert.Equal("Nashik", Db.Scalar("SELECT City FROM crm_enquiry WHERE EnquiryId = " + id));
+            Assert.Equal("Valve:15", Items(DLnewClientEntity.GetNewLead(int.Parse(id)).Tables[1]));
             Assert.Equal(1, Count("crm_destination WHERE intClientId = " + client));
 
             Assert.Equal(id, DLnewClientEntity.DeleteRecord(en, lead, new Product(), Many<DestinationEntity>(0), new Customer(), ref ret, ref aff, ref err));
@@ -209,17 +224,17 @@ namespace CRM.Dal.Tests.Sales
         public void NewClientWithProductArrayReportsAffectedRows()
         {
             CleanClients();
-            DLnewClientEntity.AddRecord1(new NewClientEntity(), Lead("Acme", "Pune"), Many<Product>(2), Many<DestinationEntity>(1), new Customer(), ref ret, ref aff, ref err);
+            DLnewClientEntity.AddRecord1(new NewClientEntity(), Lead("Acme", "Pune"), Products("Pump", 2), Many<DestinationEntity>(1), new Customer(), ref ret, ref aff, ref err);
             DLnewClientEntity.AddRecord1(new NewClientEntity(), Lead("Bolt", "Goa"), Many<Product>(1), Many<DestinationEntity>(1), new Customer(), ref ret, ref aff, ref err);
             Assert.Equal(0, ret);
             Assert.True(aff > 0);
             NewLead lead = Lead("Acme", "Nashik");
             lead.EnquiryId = Int("SELECT EnquiryId FROM crm_enquiry WHERE CompanyName = 'Acme'");
             NewClientEntity en = new NewClientEntity { intClientId = Int("SELECT intClientId FROM crm_enquiry WHERE EnquiryId = " + lead.EnquiryId) };
-            Assert.Equal(2, Count("crm_enquiry_product WHERE EnquiryId = " + lead.EnquiryId));
+            Assert.Equal("Pump1:10,Pump2:20", Items(DLnewClientEntity.GetNewLead(lead.EnquiryId).Tables[1]));
 
-            DLnewClientEntity.ModifyRecord1(en, lead, Many<Product>(3), Many<DestinationEntity>(1), new Customer(), ref ret, ref aff, ref err);
-            Assert.Equal(3, Count("crm_enquiry_product WHERE EnquiryId = " + lead.EnquiryId));
+            DLnewClientEntity.ModifyRecord1(en, lead, Products("Valve", 3), Many<DestinationEntity>(1), new Customer(), ref ret, ref aff, ref err);
+            Assert.Equal("Valve1:10,Valve2:20,Valve3:30", Items(DLnewClientEntity.GetNewLead(lead.EnquiryId).Tables[1]));
             Assert.Equal("Nashik", Db.Scalar("SELECT City FROM crm_enquiry WHERE EnquiryId = " + lead.EnquiryId));
 
             DLnewClientEntity.DeleteRecord1(en, lead, Many<Product>(0), Many<DestinationEntity>(0), new Customer(), ref ret, ref aff, ref err);
@@ -236,7 +251,7 @@ namespace CRM.Dal.Tests.Sales
             Client("Bolt", "Goa", 1);
             DataSet one = DLnewClientEntity.GetNewLead(int.Parse(id));
             Assert.Equal("Pune", One(one.Tables[0])["City"]);
-            One(one.Tables[1]);
+            Assert.Equal("Pump:40", Items(one.Tables[1]));
             Assert.Equal(2, DLnewClientEntity.GetNewLead().Tables[0].Rows.Count);
         }
 
