@@ -353,26 +353,29 @@ namespace CRM.Dal.Tests.Production
             SaveBatch("I", Batch(0, "2", sized, 7m, new DateTime(2026, 1, 31, 10, 0, 0)), 0);
             SaveBatch("I", Batch(0, "3", other, 100m, Jan5), 0);
             SaveBatch("I", Batch(0, "4", sized, 50m, new DateTime(2026, 2, 1)), 0);
-            StockChk_Ent f = new StockChk_Ent { intCompany_Id = 1, intItem_Master_Id = 10, intSizeID = 3, intCostCentreId = 4, intCompany_Accounting_Year_ID = 3, fromDate = "2026-01-01", toDate = "2026-01-31", intLocation_Id = 2 };
-            Assert.Equal("12.000", Col(new StockChk_Dal().getQuantity(f).Tables[0], "numQuantity"));
-            f.intCostCentreId = 9;
-            Assert.Equal("0.000", Col(new StockChk_Dal().getQuantity(f).Tables[0], "numQuantity"));
+            // The quantity for the filter of item 10, size 3, after change.
+            Func<Action<StockChk_Ent>, string> quantity = change =>
+            {
+                StockChk_Ent f = new StockChk_Ent { intCompany_Id = 1, intItem_Master_Id = 10, intSizeID = 3, intCostCentreId = 4, intCompany_Accounting_Year_ID = 3, fromDate = "2026-01-01", toDate = "2026-01-31", intLocation_Id = 2 };
+                change(f);
+                return Col(new StockChk_Dal().getQuantity(f).Tables[0], "numQuantity");
+            };
+            Assert.Equal("12.000", quantity(f => { }));
+            Assert.Equal("0.000", quantity(f => f.intCostCentreId = 9));
 
             // The item-kind flags filter through the item's stored flags; 0 means any.
             Db.Exec("DELETE FROM pur_item");
             Dal_Item.DLInsertUpdate(new[] { new Item_Entity { intItem_Master_Id = 10, intintermidiateProduct = 1, intSold = 2, intPurchase = 3,
                 intMaterial = 4, intTradingAndNonTrading = 5, intPackaging = 6 } }, ref affected, ref error, ref retVal, "I");
-            Func<StockChk_Ent> flags = () => new StockChk_Ent { intCompany_Id = 1, intItem_Master_Id = 10, intSizeID = 3, intCostCentreId = 4,
-                intCompany_Accounting_Year_ID = 3, fromDate = "2026-01-01", toDate = "2026-01-31", intLocation_Id = 2,
-                intintermidiateProduct = 1, intSold = 2, intPurchase = 3, intMaterial = 4, intTesterItem = 7, intTradingAndNonTrading = 5, intPackaging = 6 };
-            Assert.Equal("12.000", Col(new StockChk_Dal().getQuantity(flags()).Tables[0], "numQuantity"));
-            foreach (Action<StockChk_Ent> wrong in new Action<StockChk_Ent>[] { x => x.intintermidiateProduct = 9, x => x.intSold = 9,
-                x => x.intPurchase = 9, x => x.intMaterial = 9, x => x.intTradingAndNonTrading = 9, x => x.intPackaging = 9 })
+            Action<StockChk_Ent> matching = f =>
             {
-                f = flags();
-                wrong(f);
-                Assert.Equal("0.000", Col(new StockChk_Dal().getQuantity(f).Tables[0], "numQuantity"));
-            }
+                f.intintermidiateProduct = 1; f.intSold = 2; f.intPurchase = 3; f.intMaterial = 4;
+                f.intTesterItem = 7; f.intTradingAndNonTrading = 5; f.intPackaging = 6;
+            };
+            Assert.Equal("12.000", quantity(matching));
+            foreach (Action<StockChk_Ent> wrong in new Action<StockChk_Ent>[] { f => f.intintermidiateProduct = 9, f => f.intSold = 9,
+                f => f.intPurchase = 9, f => f.intMaterial = 9, f => f.intTradingAndNonTrading = 9, f => f.intPackaging = 9 })
+                Assert.Equal("0.000", quantity(matching + wrong));
         }
 
         [Fact]
