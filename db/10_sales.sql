@@ -250,6 +250,8 @@ BEGIN
         DELETE FROM crm_quotation_product WHERE intQuotationId = qid;
         IF oprn = 'D' OR taxes IS NOT NULL THEN
             DELETE FROM crm_quotation_tax WHERE intQuotationId = qid;
+        END IF;
+        IF oprn = 'D' OR expenses IS NOT NULL THEN
             DELETE FROM crm_quotation_expenses WHERE intQuotationId = qid;
         END IF;
         DELETE FROM crm_quotation WHERE intQuotationId = qid;
@@ -263,11 +265,12 @@ BEGIN
     END IF;
 END //
 
--- DLQuotation: master and products (no taxes); answers with the quotation id.
-CREATE PROCEDURE Proc_Crm_QtnOperations_ForSO(IN xmlQtnMst LONGTEXT, IN xmlQtnProduct LONGTEXT, IN QtnOprn VARCHAR(10))
+-- DLQuotation: master, products and taxes (no expenses); answers with the quotation id.
+CREATE PROCEDURE Proc_Crm_QtnOperations_ForSO(IN xmlQtnMst LONGTEXT, IN xmlQtnProduct LONGTEXT, IN xmlQtnTax LONGTEXT,
+    IN QtnOprn VARCHAR(10))
 BEGIN
     DECLARE qid INT;
-    CALL crm_save_quotation(xmlQtnMst, xmlQtnProduct, NULL, NULL, QtnOprn, qid);
+    CALL crm_save_quotation(xmlQtnMst, xmlQtnProduct, xmlQtnTax, NULL, QtnOprn, qid);
     SELECT qid AS intQuotationId;
 END //
 

@@ -155,12 +155,12 @@ namespace CRM.Dal
             catch (System.Data.SqlClient.SqlException ex)
             {
                 string szMessage = ex.Message;
-                return da;
+                throw;
             }
             catch (Exception ex)
             {
                 string szMessage = ex.Message;
-                return da;
+                throw;
             }
         }
 

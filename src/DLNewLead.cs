@@ -123,12 +123,11 @@ namespace CRM.Dal
             }
             catch (SqlException sqlEx)
             {
-                // Errors are swallowed, so an empty DataSet may mean either failure or no match.
-                return dsEnquiryDetails;
+                throw;
             }
             catch (Exception ex)
             {
-                return dsEnquiryDetails;
+                throw;
             }
         }
     }

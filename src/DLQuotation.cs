@@ -147,8 +147,6 @@ namespace CRM.Dal
             // than giving retVal -2.
             string QuotMaster = CommonMethod.GetXML(Quot, Quot.GetType());
             string QProduct = CommonMethod.GetXML(QProd, QProd.GetType());
-            // The tax rows are serialized but not passed to the procedure, so tax lines never
-            // reach the database through this path.
             string QTaxs = CommonMethod.GetXML(QTax, QTax.GetType());
             try
             {
@@ -164,6 +162,7 @@ namespace CRM.Dal
                     CRMConn.Open();
                     CRMDb.AddInParameter(cmd, "@xmlQtnMst", DbType.Xml, QuotMaster);
                     CRMDb.AddInParameter(cmd, "@xmlQtnProduct", DbType.Xml, QProduct);
+                    CRMDb.AddInParameter(cmd, "@xmlQtnTax", DbType.Xml, QTaxs);
                     CRMDb.AddInParameter(cmd, "@QtnOprn", DbType.String, operationType);
 
                     // Convert.ToInt32 turns a null or DBNull result into 0, the same value
@@ -222,13 +221,11 @@ namespace CRM.Dal
             }
             catch (SqlException)
             {
-                // Errors are swallowed and an empty DataSet is returned, so a failure looks like
-                // no rows.
-                return canDS;
+                throw;
             }
             catch (Exception)
             {
-                return canDS;
+                throw;
             }
         }
 
@@ -259,12 +256,11 @@ namespace CRM.Dal
             }
             catch (SqlException)
             {
-                // On failure an empty DataSet comes back with no error information.
-                return canDS;
+                throw;
             }
             catch (Exception)
             {
-                return canDS;
+                throw;
             }
         }
     }

@@ -152,8 +152,7 @@ namespace CRM.Dal
 
         }
         /// <summary>
-        /// Any error yields the DataSet as far as it was filled, possibly with no tables. Callers
-        /// cannot tell an error from no data.
+        /// Any error is rethrown to the caller, so an empty DataSet always means no data.
         /// </summary>
         private static DataSet GetQuotationDetails(int QuotationId)
         {
@@ -189,20 +188,19 @@ namespace CRM.Dal
             catch (SqlException exc)
             {
 
-                return ds;
+                throw;
             }
             catch (Exception exc)
             {
 
-                return ds;
+                throw;
             }
 
 
 
         }
         /// <summary>
-        /// This follows the GetQuotationDetails pattern: an error returns whatever the DataSet
-        /// holds, often no tables.
+        /// This follows the GetQuotationDetails pattern: an error is rethrown to the caller.
         /// </summary>
         private static DataSet GetVATDetails(int ItemMasterId, int BrandId, int SizeId)
         {
@@ -234,12 +232,12 @@ namespace CRM.Dal
             catch (SqlException exc)
             {
 
-                return ds;
+                throw;
             }
             catch (Exception exc)
             {
 
-                return ds;
+                throw;
             }
 
 

@@ -47,13 +47,11 @@ namespace CRM.Dal
             }
             catch (SqlException)
             {
-                // On error the DataSet is returned as it stands, usually with no tables, so
-                // callers cannot tell a failure from a lookup that found nothing.
-                return canDS;
+                throw;
             }
             catch (Exception)
             {
-                return canDS;
+                throw;
             }
         }
 

@@ -218,8 +218,7 @@ namespace CRM.Dal
             }
         }
         /// <summary>
-        /// Unlike the purchase lookups, this returns an empty DataSet instead of null on failure,
-        /// so callers cannot tell an error from no data.
+        /// Unlike the purchase lookups, this rethrows a failure instead of returning null.
         /// </summary>
         private static DataSet GetNewLeadDetails(int EnquiryId)
         {
@@ -252,11 +251,11 @@ namespace CRM.Dal
             }
             catch (SqlException ex)
             {
-                return ds;
+                throw;
             }
             catch (Exception ex)
             {
-                return ds;
+                throw;
             }
         }
 

@@ -21,15 +21,14 @@ namespace CRM.Dal
             DataSet ds = new DataSet();
             try
             {
-                // On failure the caller gets an empty DataSet rather than an exception, so an
-                // empty list cannot be told apart from a failed lookup.
+                // On failure the exception reaches the caller, so an empty list means no periods.
                 ds = CRM.Common.CommonMethod.GetDropDownUtility("IncentivePeriods");
                 return ds;
             }
             catch (Exception ex)
             {
                 string error = ex.Message.ToString();
-                return ds;
+                throw;
             }
         }
         public DataSet BindIncentiveAchievementMode()
@@ -44,7 +43,7 @@ namespace CRM.Dal
             catch (Exception ex)
             {
                 string error = ex.Message.ToString();
-                return ds;
+                throw;
             }
         }
         /// <summary>
@@ -62,7 +61,7 @@ namespace CRM.Dal
             catch (Exception ex)
             {
                 string error = ex.Message.ToString();
-                return ds;
+                throw;
             }
         }
 
@@ -184,8 +183,7 @@ namespace CRM.Dal
                 Database db = Microsoft.Practices.EnterpriseLibrary.Data.DatabaseFactory.CreateDatabase();
                 DbDataAdapter dadapter = db.GetDataAdapter();
                 DbCommand dbCommand = db.GetStoredProcCommand(spName);
-                // Id must parse as an integer; otherwise Convert throws and the empty DataSet is
-                // returned.
+                // Id must parse as an integer; otherwise Convert throws and the error is rethrown.
                 db.AddInParameter(dbCommand, "@ParentProductId", DbType.Int32, Convert.ToInt32(Id));
                 DbConnection dbConnection;
                 using (dbConnection = db.CreateConnection())
@@ -201,12 +199,11 @@ namespace CRM.Dal
             catch (Exception ex)
             {
                 string error = ex.Message.ToString();
-                return dsProduct;
+                throw;
             }
         }
         /// <summary>
-        /// Unlike the other methods here, this one has no try block, so database errors reach the
-        /// caller.
+        /// This one has no try block, so database errors reach the caller.
         /// </summary>
         public static DataSet incentive(int CompanyID, int AccountingYear,DateTime PDate)
         {

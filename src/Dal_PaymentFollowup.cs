@@ -88,7 +88,7 @@ namespace CRM.Dal
             {
                 string details = Ex.Message.ToString();
                 details = "System error occur contact admin";
-                return dsDetails;
+                throw;
             }
         }
 

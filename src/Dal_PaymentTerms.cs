@@ -72,8 +72,7 @@ namespace CRM.Dal
 
 
         /// <summary>
-        /// Any failure returns an empty or partly filled table with no error signal. An empty
-        /// result can therefore mean either no invoices or a failed query.
+        /// Any failure is rethrown to the caller, so an empty table always means no invoices.
         /// </summary>
         public static DataTable BindInvoice(int intCompany_Id, int intCompany_Accounting_Year_ID, int intLocation_ID)
         {
@@ -106,7 +105,7 @@ namespace CRM.Dal
             catch (Exception ex)
             {
 
-                return dtbl;
+                throw;
             }
         }
 
@@ -143,7 +142,7 @@ namespace CRM.Dal
             catch (Exception ex)
             {
 
-                return dtbl;
+                throw;
             }
         }
 

@@ -139,19 +139,19 @@ namespace CRM.Dal
             }
             catch (SqlException)
             {
-                return result;
+                throw;
             }
 
             catch (Exception)
             {
-                return result;
+                throw;
             }
 
         }
 
         /// <summary>
-        /// Looks up VAT type and amount for an item, brand and size combination. Errors yield an
-        /// empty DataSet.
+        /// Looks up VAT type and amount for an item, brand and size combination. Errors are
+        /// rethrown.
         /// </summary>
         private static DataSet GetVATDetails(int ItemMasterId, int BrandId, int SizeId)
         {
@@ -178,12 +178,12 @@ namespace CRM.Dal
             }
             catch (SqlException)
             {
-                return result;
+                throw;
             }
 
             catch (Exception)
             {
-                return result;
+                throw;
             }
 
         }

@@ -9,8 +9,8 @@ using CRM.Entity.CMS.Entity;
 namespace CRM.Dal
 {
     /// <summary>
-    /// Stock report queries. Each method returns whatever the adapter managed to fill; any
-    /// exception is swallowed, so an empty table can mean either no data or a failure.
+    /// Stock report queries. Each method returns what the adapter fills; any exception is
+    /// rethrown, so an empty table always means no data.
     /// </summary>
     public class Dl_StockRpt
     {
@@ -41,9 +41,7 @@ namespace CRM.Dal
             }
             catch (Exception)
             {
-                // Failures are not reported to the caller; the table may be empty or partly
-                // filled.
-                return dt;
+                throw;
             }
         }
         public static DataSet GetLedgerwiseStockDetails(int intConsignee_Id, int intCompany_Accounting_Year_ID, DateTime frmDate, DateTime toDate)
@@ -73,7 +71,7 @@ namespace CRM.Dal
             }
             catch (Exception)
             {
-                return dt;
+                throw;
             }
         }
     }

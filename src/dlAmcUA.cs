@@ -29,8 +29,7 @@ namespace CRM.Dal
        
 
         /// <summary>
-        /// Every exception is swallowed. An empty or part-filled DataSet comes back on error, so
-        /// check the table count before indexing Tables[0].
+        /// Every exception is rethrown to the caller.
         /// </summary>
         private static DataSet View_AMC_Details(int Company_ID, int Company_Accounting_Year_ID, int Location_ID, int Project_ID)
         {
@@ -66,13 +65,13 @@ namespace CRM.Dal
             catch (SqlException exc)
             {
 
-                return ds;
+                throw;
               
             }
             catch (Exception exc)
             {
 
-                return ds;
+                throw;
             
             }
 

@@ -291,18 +291,17 @@ namespace CRM.Dal
                 {
                     da.SelectCommand = comd;
                     da.SelectCommand.Connection = conn;
-                    // Errors are swallowed and the DataSet comes back empty, never null.
                     da.Fill(dturnover);
                 }
                 return dturnover;
             }
             catch (System.Data.SqlClient.SqlException ex)
             {
-                return dturnover;
+                throw;
             }
             catch (System.Exception e)
             {
-                return dturnover;
+                throw;
             }
         }
 
@@ -337,11 +336,11 @@ namespace CRM.Dal
             }
             catch (System.Data.SqlClient.SqlException ex)
             {
-                return dturnover;
+                throw;
             }
             catch (System.Exception e)
             {
-                return dturnover;
+                throw;
             }
         }
 

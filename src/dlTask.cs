@@ -122,8 +122,7 @@ namespace CRM.Dal
 
         private static System.Data.DataSet GetTaskDetails(int TaskId, int AssignId, int ProjectId, int intAssignById, int Tid, string Created)
         {
-            // Any failure returns this DataSet empty, so callers cannot tell "no task" from "query
-            // failed".
+            // Any failure is rethrown, so an empty DataSet always means no task.
             System.Data.DataSet dshierarchy = new System.Data.DataSet();
             try
             {
@@ -149,11 +148,11 @@ namespace CRM.Dal
             }
             catch (System.Data.SqlClient.SqlException ex)
             {
-                return dshierarchy;
+                throw;
             }
             catch (System.Exception e)
             {
-                return dshierarchy;
+                throw;
             }
         }
     }

@@ -9,7 +9,7 @@ using CRM.Common;
 namespace CRM.Dal
 {
     /// <summary>
-    /// Warehouse inward data access. Errors are reported through the ref parameters, never thrown.
+    /// Warehouse inward data access. Save errors are reported through the ref parameters; read errors are rethrown.
     /// </summary>
     public class dlWarehouse_IO
     {
@@ -91,8 +91,8 @@ namespace CRM.Dal
         }
 
         /// <summary>
-        /// Returns service details for the company, year, location and project. An empty DataSet
-        /// comes back on any error.
+        /// Returns service details for the company, year, location and project. Any error is
+        /// rethrown.
         /// </summary>
         private static DataSet View_Service_Details(int intCompany_Id, int intCompany_Accounting_Year_ID, int intLocation_ID,int intProjectID)
         {
@@ -116,11 +116,11 @@ namespace CRM.Dal
             }
             catch (SqlException sqlEx)
             {
-                return dsWarInvDetails;
+                throw;
             }
             catch (Exception ex)
             {
-                return dsWarInvDetails;
+                throw;
             }
         }
  
@@ -132,7 +132,7 @@ namespace CRM.Dal
         }
 
         /// <summary>
-        /// Fetches one service by id, type and product. Errors yield an empty or partial DataSet.
+        /// Fetches one service by id, type and product. Errors are rethrown.
         /// </summary>
         private static DataSet Single_Service_Details(int ServiceId, String Type, int ProductID)
         {
@@ -155,11 +155,11 @@ namespace CRM.Dal
             }
             catch (SqlException sqlEx)
             {
-                return dsWarInvDetails;
+                throw;
             }
             catch (Exception ex)
             {
-                return dsWarInvDetails;
+                throw;
             }
         }
     }

@@ -162,6 +162,7 @@ namespace CRM.Dal.Tests.Accounts
             Assert.Equal("B-42", Col(Dal_PaymentFollowup.GetPaymentforGr(42).Tables[0], "vcrBillNo"));
             Assert.Equal("43", Col(Dal_PaymentFollowup.Get_DetailsForPurchase("B-43").Tables[0], "intBillId"));
             Assert.Empty(Dal_PaymentFollowup.Get_DetailsForPurchase("42").Tables[0].Rows);
+            Db.Offline(() => Db.Fails(() => Dal_PaymentFollowup.Get_DetailsForPurchase("42")));
         }
 
         [Fact]
@@ -418,7 +419,7 @@ namespace CRM.Dal.Tests.Accounts
             Assert.Null(Dal_Incentives.ViewRecord(null, N<Incentive_Details>(0), N<group_Details>(0), N<Deduction_Details>(0), "1", ref aff, ref err, 1));
             Assert.NotEqual("", err);
             Assert.Null(DL_Search_Dc_Return.SearchRecord(null));
-            Assert.Empty(new Dal_Incentives().General("x").Tables);
+            Assert.Throws<FormatException>(() => new Dal_Incentives().General("x"));
         }
 
         [Fact]

@@ -213,7 +213,9 @@ public class CmsTests
         int q1 = AddQuotation(40, "Q1", 50, 0, 2);
         int q2 = AddQuotation(41, "Q2", 50, 0, 1);
         Assert.Equal(new[] { q2 }, Col(CmsQuotation.GetQuotation(41).Tables[0], "intQuotationId"));
-        Assert.Equal(new[] { q1, q1 }, Col(CmsQuotation.GetEnquiryDetailsCRM(40).Tables[0], "intQuotationId"));
+        // The CRM enquiry details are that enquiry's products, not the CMS quotation lines.
+        Db.Exec("DELETE FROM crm_enquiry_product WHERE EnquiryId = 40; INSERT INTO crm_enquiry_product (EnquiryId, ItemName) VALUES (40, 'Pump')");
+        Assert.Equal("Pump", One(CmsQuotation.GetEnquiryDetailsCRM(40).Tables[0])["ItemName"]);
         Assert.Equal(new[] { 40, 40, 41 }, Col(CmsQuotation.GetQuotation().Tables[0], "intEnquiryId"));
     }
 
@@ -320,7 +322,10 @@ public class CmsTests
             found.CompanyName, found.Mobile1, found.servicetype, found.CustomerId));
         Assert.Equal(new DateTime(2027, 1, 31), found.WarrantyExpiry);
         Assert.Equal(DateTime.Today.AddDays(10), DateTime.Parse(found.dtAMCEndDate));
-        Assert.Equal(w1, SearchCompalint.SearchRecord(new CompalintSearch { AMCCode = "A1" }).Single().AMCId);
+        // A warranty with no expiry date is still found.
+        Db.Exec("UPDATE cms_amc SET WarrantyExpiry = NULL WHERE AMCId = " + w1);
+        found = SearchCompalint.SearchRecord(new CompalintSearch { AMCCode = "A1" }).Single();
+        Assert.Equal((w1, DateTime.MinValue), (found.AMCId, found.WarrantyExpiry));
         Assert.Equal(2, SearchCompalint.SearchRecord(new CompalintSearch()).Count);
     }
 
@@ -396,14 +401,6 @@ public class CmsTests
         Assert.Equal("Closed,Open", Db.Scalar("SELECT GROUP_CONCAT(vcrDCStatus ORDER BY intAllotId) FROM cms_sm_dc"));
     }
 
-    private static void Offline(Action act)
-    {
-        string cs = Environment.GetEnvironmentVariable("CRM_DB_CONNECTION");
-        Environment.SetEnvironmentVariable("CRM_DB_CONNECTION", cs.Replace("Database=crm", "Database=nodb"));
-        try { act(); }
-        finally { Environment.SetEnvironmentVariable("CRM_DB_CONNECTION", cs); }
-    }
-
     private void Failed(string message = "System error occur contact admin")
     {
         Assert.Equal((-2, 0, message), (r, a, e));
@@ -412,7 +409,7 @@ public class CmsTests
     [Fact]
     public void WritesReportDatabaseFailuresThroughRetVal()
     {
-        Offline(() =>
+        Db.Offline(() =>
         {
             CMSdlTask.AddRecord(new TaskMaster(), Many<AccountCashBankDrecPending>(1), new TaskallocationDetails(), ref r, ref a, ref e); Failed();
             DLNewEnquiry.AddRecord(new NewEnquiry(), new Product[0], new newClientEntity(), new CmsDestination[0], new CmsCustomer(), ref r, ref a, ref e); Failed();
@@ -434,17 +431,16 @@ public class CmsTests
     }
 
     [Fact]
-    public void ReadsGiveEmptyDataSetsOrNullListsWhenTheDatabaseFails()
+    public void ReadsPassTheDatabaseFailureOnOrGiveNullLists()
     {
-        Offline(() =>
+        Db.Offline(() =>
         {
-            DataSet[] sets = { CMSReportDal.SearchEnquiryCMS(new CMSReportClass()), CMSReportDal.SearchTask(new TaskReport()),
-                CMSdlTask.GetTask(1, 1, 1), DLNewEnquiry.GetNewClient(1), DLNewEnquiry.GetLedgerClient(1, 1), CmsQuotation.GetQuotation(1),
-                CmsQuotation.GetEnquiryDetailsCRM(1), CmsQuotation.GetQuotationByQtnId(1), Services.GetServiceByServiceID(1),
-                DLCompaint.GetTask(1), SearchCompalint.GetAMCByAMCId(1), SearchCompalint.GetAMCByInvoiceId(1),
-                FinalQtn.GetQuotationByQtnId(1), dlAmcUA.View_AMC(1, 1, 1, 1), dlSM_DC.View_DC_Assigned(1),
-                dlSM_DC.View_AMC_Complaint() };
-            Assert.All(sets, ds => Assert.Empty(ds.Tables));
+            Db.Fails(() => CMSReportDal.SearchEnquiryCMS(new CMSReportClass()), () => CMSReportDal.SearchTask(new TaskReport()),
+                () => CMSdlTask.GetTask(1, 1, 1), () => DLNewEnquiry.GetNewClient(1), () => DLNewEnquiry.GetLedgerClient(1, 1), () => CmsQuotation.GetQuotation(1),
+                () => CmsQuotation.GetEnquiryDetailsCRM(1), () => CmsQuotation.GetQuotationByQtnId(1), () => Services.GetServiceByServiceID(1),
+                () => DLCompaint.GetTask(1), () => SearchCompalint.GetAMCByAMCId(1), () => SearchCompalint.GetAMCByInvoiceId(1),
+                () => FinalQtn.GetQuotationByQtnId(1), () => dlAmcUA.View_AMC(1, 1, 1, 1), () => dlSM_DC.View_DC_Assigned(1),
+                () => dlSM_DC.View_AMC_Complaint());
             Assert.Null(Services.SearchResult(new Ent_Alloted_ServiceSearch()));
             Assert.Null(FinalQtn.SearchRecord(new AMCFinalizeQuotaionSearch()));
             Assert.Null(FinalQtn.BindAMCQuotationForInv(new AMCParameterForBindQuotatnForInvoice()));
@@ -454,7 +450,7 @@ public class CmsTests
     }
 
     [Fact]
-    public void NullArgumentsThrowBeforeTheTryOrGiveEmptyResults()
+    public void NullArgumentsThrowOrGiveNullLists()
     {
         Nre(() => CMSdlTask.AddRecord(null, new AccountCashBankDrecPending[0], new TaskallocationDetails(), ref r, ref a, ref e));
         Nre(() => DLNewEnquiry.AddRecord(new NewEnquiry(), null, new newClientEntity(), new CmsDestination[0], new CmsCustomer(), ref r, ref a, ref e));
@@ -465,8 +461,8 @@ public class CmsTests
         Nre(() => dlSM_DC.AddRecord(null, new AllotedSMToDC[0], ref r, ref a, ref e));
         Nre(() => dlSM_DC.Add_Warranty(null, ref r, ref a, ref e));
         Nre(() => SearchCompalint.SearchRecord(null));
-        Assert.Empty(CMSReportDal.SearchEnquiryCMS(null).Tables);
-        Assert.Empty(CMSReportDal.SearchTask(null).Tables);
+        Nre(() => CMSReportDal.SearchEnquiryCMS(null));
+        Nre(() => CMSReportDal.SearchTask(null));
         Assert.Null(Services.SearchResult(null));
         Assert.Null(FinalQtn.SearchRecord(null));
         Assert.Null(FinalQtn.BindAMCQuotationForInv(null));

@@ -1,4 +1,6 @@
+using System;
 using System.Data;
+using System.Data.Common;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using Xunit;
 
@@ -27,6 +29,21 @@ namespace CRM.Dal.Tests
         {
             DataTable table = Rows(sql);
             return table.Rows.Count == 0 ? null : table.Rows[0][0];
+        }
+
+        /// <summary>Runs the calls against a database that does not exist, so every connection fails.</summary>
+        public static void Offline(Action calls)
+        {
+            string cs = Environment.GetEnvironmentVariable(DatabaseFactory.ConnectionVariable);
+            Environment.SetEnvironmentVariable(DatabaseFactory.ConnectionVariable, cs.Replace("Database=crm", "Database=crm_missing"));
+            try { calls(); }
+            finally { Environment.SetEnvironmentVariable(DatabaseFactory.ConnectionVariable, cs); }
+        }
+
+        /// <summary>Each read lets the database's failure reach its caller.</summary>
+        public static void Fails(params Func<object>[] reads)
+        {
+            Assert.All(reads, read => Assert.ThrowsAny<DbException>(read));
         }
     }
 }

@@ -25,15 +25,6 @@ namespace CRM.Dal.Tests.Purchase
         static int Count(string sql) => Convert.ToInt32(Db.Scalar(sql));
         static string Col(string sql) => Convert.ToString(Db.Scalar(sql));
 
-        // Runs the calls against a database that does not exist, so every connection fails.
-        static void Offline(Action calls)
-        {
-            string cs = Environment.GetEnvironmentVariable("CRM_DB_CONNECTION");
-            Environment.SetEnvironmentVariable("CRM_DB_CONNECTION", cs.Replace("Database=crm", "Database=crm_missing"));
-            try { calls(); }
-            finally { Environment.SetEnvironmentVariable("CRM_DB_CONNECTION", cs); }
-        }
-
         static Vendor_Demo V(int id, int company, int item, string created) =>
             new Vendor_Demo { intVendorId = id, intCompany_Id = company, intItemId = item, dtCreatedDate = DateTime.Parse(created) };
 
@@ -337,7 +328,7 @@ namespace CRM.Dal.Tests.Purchase
         [Fact]
         public void CommonLookupsReturnNullAndInsertsMinus2WhenTheDatabaseFails()
         {
-            Offline(() =>
+            Db.Offline(() =>
             {
                 Assert.Null(PC.GetVendors(1, 1, 1, 1));
                 Assert.Null(PC.GetVendorsByQuotation(1, 1));
@@ -364,7 +355,7 @@ namespace CRM.Dal.Tests.Purchase
             var drec = new PurchaseOrderDrec[0];
             var tax = new PurchaseOrderExpenses_Tax[0];
             var para = new ItemParameterDetails[0];
-            Offline(() =>
+            Db.Offline(() =>
             {
                 Assert.Equal(0, DLPurchaseOrder.AddRecord(po, drec, tax, para, ref r, ref n, ref e));
                 Assert.Equal((-2, Sys), (r, e));
@@ -376,8 +367,7 @@ namespace CRM.Dal.Tests.Purchase
                 Assert.Equal((-2, Sys), (r, e));
                 Assert.Equal(0, Rate("I", new RateMaster(), 1, 1));
                 Assert.Equal((-2, "System error occured contact admin"), (r, e));
-                Assert.Empty(DLRateFitting.GetQuotation(1).Tables);
-                Assert.Empty(DLRateFitting.GetVat(1, 1, 1).Tables);
+                Db.Fails(() => DLRateFitting.GetQuotation(1), () => DLRateFitting.GetVat(1, 1, 1));
                 Enq("I", new EnquiryRateMaster());
                 Assert.Equal((-2, Sys), (r, e));
                 Qtn("I", RV(), 1);
@@ -408,12 +398,12 @@ namespace CRM.Dal.Tests.Purchase
             Assert.Null(Dal_Item.DLInsertUpdate(item, ref n, ref e, ref r, "I"));
             Assert.Equal(-2, r);
             Assert.StartsWith("system errorDuplicate entry", e);
-            Offline(() =>
+            Db.Offline(() =>
             {
                 Assert.Null(Dal_Item.DLInsertUpdate(item, ref n, ref e, ref r, "I"));
                 Assert.Equal((-2, "system error occur contact admin"), (r, e));
                 Assert.ThrowsAny<Exception>(() => new ItemsDal().getDetails(new getItem()));
-                Assert.Empty(DL_GetItemDetailsFromID.GetItemDetails(1, 1).Tables);
+                Db.Fails(() => DL_GetItemDetailsFromID.GetItemDetails(1, 1));
                 Assert.Null(DLGetAutoGenerateID.getAutoGenerateID(new AutoGenerateID()));
             });
             Assert.Throws<NullReferenceException>(() => DLGetAutoGenerateID.getAutoGenerateID(null));

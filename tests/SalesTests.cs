@@ -264,7 +264,7 @@ namespace CRM.Dal.Tests.Sales
         private static void CleanQuotes() => Clean("crm_quotation", "crm_quotation_product", "crm_quotation_tax", "crm_quotation_expenses");
 
         [Fact]
-        public void QuotationForSalesOrderIsSavedWithoutTaxes()
+        public void QuotationForSalesOrderIsSavedWithTaxes()
         {
             CleanQuotes();
             Quatation_Tax[] tax = Many<Quatation_Tax>(1);
@@ -273,17 +273,17 @@ namespace CRM.Dal.Tests.Sales
             Assert.Equal("0|0|" + other, ret + "|" + aff + "|" + Int("SELECT MAX(intQuotationId) FROM crm_quotation"));
             Assert.Equal("Q1", Db.Scalar("SELECT vcrQuotationCode FROM crm_quotation WHERE intQuotationId = " + id));
             Assert.Equal(2, Count("crm_quotation_product WHERE intQuotationId = " + id));
-            Assert.Equal(0, Count("crm_quotation_tax"));
+            Assert.Equal(1, Count("crm_quotation_tax WHERE intQuotationId = " + id));
 
             Quotation changed = Quote(1, "Q1b");
             changed.intQuotationId = id;
-            Assert.Equal(id, DLQuotation.ModifyRecord(changed, Many<QuotationProduct>(1), tax, ref ret, ref aff, ref err));
+            Assert.Equal(id, DLQuotation.ModifyRecord(changed, Many<QuotationProduct>(1), Many<Quatation_Tax>(2), ref ret, ref aff, ref err));
             Assert.Equal("Q1b", Db.Scalar("SELECT vcrQuotationCode FROM crm_quotation WHERE intQuotationId = " + id));
-            Assert.Equal(1, Count("crm_quotation_product WHERE intQuotationId = " + id));
+            Assert.Equal("1|2", Counts("crm_quotation_product WHERE intQuotationId = " + id, "crm_quotation_tax WHERE intQuotationId = " + id));
 
             Assert.Equal(id, DLQuotation.DeleteRecord(changed, Many<QuotationProduct>(0), tax, ref ret, ref aff, ref err));
             Assert.Equal(other, Int("SELECT GROUP_CONCAT(intQuotationId) FROM crm_quotation"));
-            Assert.Equal(2, Count("crm_quotation_product"));
+            Assert.Equal("2|1", Counts("crm_quotation_product", "crm_quotation_tax"));
         }
 
         [Fact]
@@ -413,15 +413,6 @@ namespace CRM.Dal.Tests.Sales
             Assert.Equal(0, count(new SOSearch { intLocation_ID = 4 }));
         }
 
-        /// <summary>Runs the calls with the database unreachable.</summary>
-        private static void Offline(Action calls)
-        {
-            string conn = Environment.GetEnvironmentVariable("CRM_DB_CONNECTION");
-            Environment.SetEnvironmentVariable("CRM_DB_CONNECTION", "Server=/nonexistent/mysqld.sock;Protocol=Unix;User ID=crm;Password=crm");
-            try { calls(); }
-            finally { Environment.SetEnvironmentVariable("CRM_DB_CONNECTION", conn); }
-        }
-
         private void AssertFailed(string message)
         {
             Assert.Equal(-2, ret);
@@ -435,7 +426,7 @@ namespace CRM.Dal.Tests.Sales
         {
             const string occur = "System error occur contact admin", occured = "System error occured contact admin";
             aff = 5;
-            Offline(() =>
+            Db.Offline(() =>
             {
                 DLNewLead.AddRecord(new NewLead(), Many<Product>(1), ref ret, ref aff, ref err);
                 AssertFailed(occur);
@@ -455,18 +446,17 @@ namespace CRM.Dal.Tests.Sales
         }
 
         [Fact]
-        public void ReadsGiveNullOrAnEmptyDataSetWhenTheDatabaseFails()
+        public void ReadsGiveNullOrPassTheDatabaseFailureOn()
         {
-            Offline(() =>
+            Db.Offline(() =>
             {
                 Assert.Null(SearchEnquiry.SearchRecord(new EnquirySearch()));
                 Assert.Null(SearchEnquiry.GetEnquiry(1));
                 Assert.Null(SearchEnquiry.SearchRecordTask(new EnquirySearch()));
                 Assert.Null(DLQuotationSearch.SearchRecord(new QuotationSearch()));
-                foreach (DataSet ds in new[] { DLNewLead.GetNewLead(1), DLnewClientEntity.GetNewLead(1), DLQuotation.GetQuotation(1),
-                    DLQuotation.GetVat(1, 1, 1), Dal_Quotation.GetQuotation(1), Dal_Quotation.GetVat(1, 1, 1), dlTask.GetTask(1, 0, 0, 0, 0, "") })
-                    Assert.Empty(ds.Tables);
-                Assert.ThrowsAny<System.Data.Common.DbException>(() => DLCommonSales.GetSOSearchResult(new SOSearch()));
+                Db.Fails(() => DLNewLead.GetNewLead(1), () => DLnewClientEntity.GetNewLead(1), () => DLQuotation.GetQuotation(1),
+                    () => DLQuotation.GetVat(1, 1, 1), () => Dal_Quotation.GetQuotation(1), () => Dal_Quotation.GetVat(1, 1, 1),
+                    () => dlTask.GetTask(1, 0, 0, 0, 0, ""), () => DLCommonSales.GetSOSearchResult(new SOSearch()));
             });
         }
 

@@ -32,8 +32,8 @@ namespace CRM.Dal.CMS.Dal
 
       private static DataSet GetEnquiryForReport(CMSReportClass cs)
         {
-            // The DataSet is created before the try block so the catch blocks can return it. After
-            // a failure the caller gets whatever tables were filled so far, possibly none.
+            // The DataSet is created before the try block. A failure is rethrown to the caller
+            // rather than returned as an empty or partial DataSet.
             DataSet dsEnquiry = new DataSet(); 
             try
             {
@@ -73,20 +73,18 @@ namespace CRM.Dal.CMS.Dal
             }
             catch (SqlException ex)
             {
-                // SQL and other errors are swallowed here. An empty DataSet cannot be told apart
-                // from a query that matched nothing.
-                return dsEnquiry;
+                // SQL and other errors reach the caller, so an empty DataSet always means no match.
+                throw;
             }
             catch (Exception ex)
             {
-                return dsEnquiry;
+                throw;
             }
         }
 
         private static DataSet GetTaskForReport(TaskReport TR)
         {
-            // Same pattern as the enquiry report: an empty or partial DataSet comes back on any
-            // error.
+            // Same pattern as the enquiry report: any error is rethrown to the caller.
             DataSet dsEnquiry = new DataSet(); 
             try
             {
@@ -113,11 +111,11 @@ namespace CRM.Dal.CMS.Dal
             }
             catch (SqlException ex)
             {
-                return dsEnquiry;
+                throw;
             }
             catch (Exception ex)
             {
-                return dsEnquiry;
+                throw;
             }
         }
     

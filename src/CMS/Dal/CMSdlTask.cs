@@ -99,8 +99,7 @@ namespace CRM.Dal.CMS.Dal
         }
 
         /// <summary>
-        /// Fetches the details of one task assignment. Any error returns an empty DataSet rather
-        /// than throwing.
+        /// Fetches the details of one task assignment. Any error is rethrown to the caller.
         /// </summary>
         private static DataSet GetTaskDetails(int TaskId, int AssignId, int ProjectId)
         {
@@ -125,12 +124,12 @@ namespace CRM.Dal.CMS.Dal
             }
             catch (SqlException)
             {
-                return result;
+                throw;
             }
 
             catch (Exception)
             {
-                return result;
+                throw;
             }
 
         }

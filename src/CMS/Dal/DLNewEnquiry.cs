@@ -136,12 +136,12 @@ namespace CRM.Dal.CMS.Dal
             catch (SqlException ex)
             {
                 string szMessage = ex.Message;
-                return da;
+                throw;
             }
             catch (Exception ex)
             {
                 string szMessage = ex.Message;
-                return da;
+                throw;
             }
         }
 
@@ -172,12 +172,12 @@ namespace CRM.Dal.CMS.Dal
             catch (SqlException ex)
             {
                 string szMessage = ex.Message;
-                return da;
+                throw;
             }
             catch (Exception ex)
             {
                 string szMessage = ex.Message;
-                return da;
+                throw;
             }
         }
 

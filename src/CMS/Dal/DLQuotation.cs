@@ -143,8 +143,7 @@ namespace CRM.Dal.CMS.Dal
         /// <returns>Data Set</returns>
         private static System.Data.DataSet GetQuotationDetails(int EnquiryId)
         {
-            // The DataSet is created before the try block, so every failure path returns it empty,
-            // never null. An empty result and an error look the same to the caller.
+            // Any failure is rethrown, so an empty result always means no rows.
             System.Data.DataSet dturnover = new System.Data.DataSet();
             try
             {
@@ -168,11 +167,11 @@ namespace CRM.Dal.CMS.Dal
             }
             catch (System.Data.SqlClient.SqlException ex)
             {
-                return dturnover;
+                throw;
             }
             catch (System.Exception e)
             {
-                return dturnover;
+                throw;
             }
         }
 
@@ -194,9 +193,8 @@ namespace CRM.Dal.CMS.Dal
                 Microsoft.Practices.EnterpriseLibrary.Data.Database database =
                     Microsoft.Practices.EnterpriseLibrary.Data.DatabaseFactory.CreateDatabase();
                 DbDataAdapter da = database.GetDataAdapter();
-                // This runs the same procedure as GetQuotationDetails with the same id, so both
-                // public methods return identical data.
-                DbCommand comd = database.GetStoredProcCommand("sp_CMS_GetProductDetailsViaEnquiryId");
+                // The CRM enquiry's own products, not the CMS quotation lines of GetQuotationDetails.
+                DbCommand comd = database.GetStoredProcCommand("Proc_Crm_GetProductDetailsViaEnquiryId");
                 database.AddInParameter(comd, "@intEnquiryId", System.Data.DbType.Int32, EnquiryId);
                 using (DbConnection conn = database.CreateConnection())
                 {
@@ -208,11 +206,11 @@ namespace CRM.Dal.CMS.Dal
             }
             catch (System.Data.SqlClient.SqlException ex)
             {
-                return dturnover;
+                throw;
             }
             catch (System.Exception e)
             {
-                return dturnover;
+                throw;
             }
         }
 
@@ -245,11 +243,11 @@ namespace CRM.Dal.CMS.Dal
             }
             catch (System.Data.SqlClient.SqlException ex)
             {
-                return dturnover;
+                throw;
             }
             catch (System.Exception e)
             {
-                return dturnover;
+                throw;
             }
         }
     }

@@ -100,8 +100,7 @@ namespace CRM.Dal.CMS.Dal
 
 
         /// <summary>
-        /// Returns an empty or partly filled DataSet on failure instead of throwing, so an empty
-        /// result cannot be told apart from an error.
+        /// Rethrows any failure, so an empty result always means no service.
         /// </summary>
         public static DataSet GetServiceByServiceID(int ServiceID)
         {
@@ -137,11 +136,11 @@ namespace CRM.Dal.CMS.Dal
             catch (SqlException)
             {
 
-                return ds;
+                throw;
             }
             catch (Exception)
             {
-                return ds;
+                throw;
             }
         }
 
@@ -316,8 +315,7 @@ namespace CRM.Dal.CMS.Dal
         }
 
         /// <summary>
-        /// Returns an empty DataSet on any failure, so callers cannot tell a missing complaint from
-        /// an error.
+        /// Rethrows any failure, so an empty DataSet always means a missing complaint.
         /// </summary>
         private static DataSet GetTaskDetails(int ComplaintId)
         {
@@ -343,11 +341,11 @@ namespace CRM.Dal.CMS.Dal
             catch (SqlException)
             {
                 
-                return ds;
+                throw;
             }
             catch (Exception)
             {
-                return ds;
+                throw;
             }
         }
 

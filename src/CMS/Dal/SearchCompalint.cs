@@ -67,9 +67,8 @@ namespace CRM.Dal.CMS.Dal
                     res.dtAMCEndDate = objReader["dtAMCEndDate"].ToString();
                     res.vcrNote = objReader["vcrNote"].ToString();                   
                     res.CustomerId = Convert.ToInt32(objReader["CustomerId"].ToString());
-                    // Parses the date's text form with the current culture, so a null or
-                    // culturally different date format throws and aborts the whole search.
-                    res.WarrantyExpiry = Convert.ToDateTime(objReader["WarrantyExpiry"].ToString());
+                    // Read as a date, not parsed from text; a null expiry gives DateTime.MinValue.
+                    res.WarrantyExpiry = Convert.ToDateTime(objReader["WarrantyExpiry"] as DateTime?);
                     result.Add(res);
                 }
                 return result;
@@ -102,11 +101,11 @@ namespace CRM.Dal.CMS.Dal
             }
             catch (SqlException ex)
             {
-                return dsResult;
+                throw;
             }
             catch (Exception exception)
             {                
-                return dsResult;
+                throw;
             }
         }
 
@@ -136,11 +135,11 @@ namespace CRM.Dal.CMS.Dal
             }
             catch (SqlException ex)
             {
-                return dsResult;
+                throw;
             }
             catch (Exception exception)
             {
-                return dsResult;
+                throw;
             }
         }
 
