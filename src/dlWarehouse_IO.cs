@@ -9,7 +9,8 @@ using CRM.Common;
 namespace CRM.Dal
 {
     /// <summary>
-    /// Warehouse inward data access. Save errors are reported through the ref parameters; read errors are rethrown.
+    /// Warehouse inward data access. Save errors are reported through the ref parameters; read
+    /// errors are rethrown.
     /// </summary>
     public class dlWarehouse_IO
     {
