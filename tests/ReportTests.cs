@@ -141,19 +141,13 @@ namespace CRM.Dal.Tests.Reports
         [Fact]
         public void ReportsComeBackEmptyWhenTheDatabaseFails()
         {
-            string cs = Environment.GetEnvironmentVariable("CRM_DB_CONNECTION");
-            Environment.SetEnvironmentVariable("CRM_DB_CONNECTION", cs.Replace("Database=crm", "Database=crm_missing"));
-            try
+            Db.Offline(() =>
             {
                 Assert.Empty(DLReport.GetSalesOrderDetails(1).Tables);
                 Assert.Empty(DLReport.GetDCReport(1).Tables);
                 Assert.Empty(DLReport.GetServiceDetails(1).Rows);
                 Assert.Empty(DLReport.SerDetails(1, 1, 1, 1, DateTime.Today, DateTime.Today, "", "").Tables);
-            }
-            finally
-            {
-                Environment.SetEnvironmentVariable("CRM_DB_CONNECTION", cs);
-            }
+            });
         }
     }
 }
