@@ -38,8 +38,7 @@ namespace CRM.Dal
         /// <returns>returns 0 on success or negative value on failure</returns>
         public static int AddRecord(Quotation Quot, QuotationProduct[] QProd, Quatation_Tax[] QTax, ref int retVal, ref int affectedRecords, ref string errorDescription)
         {
-            int intres = DBOperations("I", Quot, QProd, QTax, ref retVal, ref affectedRecords, ref errorDescription);
-            return intres;
+            return DBOperations("I", Quot, QProd, QTax, ref retVal, ref affectedRecords, ref errorDescription);
         }
 
 
@@ -56,8 +55,7 @@ namespace CRM.Dal
         public static int AddRecordnew(Quotation Quot, QuotationProduct[] QProd, Quatation_Tax[] QTax, ref int retVal, ref int affectedRecords, ref string errorDescription)
         {
             // Identical to AddRecord: it also sends "I" with the same arguments.
-            int intres = DBOperations("I", Quot, QProd, QTax, ref retVal, ref affectedRecords, ref errorDescription);
-            return intres;
+            return DBOperations("I", Quot, QProd, QTax, ref retVal, ref affectedRecords, ref errorDescription);
         }
         /// <summary>
         /// This function deletes the selected Quotation record from Quotation table.
@@ -71,8 +69,7 @@ namespace CRM.Dal
         /// <returns>returns 0 on success or negative value on failure</returns>
         public static int DeleteRecord(Quotation Quot, QuotationProduct[] QProd, Quatation_Tax[] QTax, ref int retVal, ref int affectedRecords, ref string errorDescription)
         {
-            int intres = DBOperations("D", Quot, QProd, QTax, ref retVal, ref affectedRecords, ref errorDescription);
-            return intres;
+            return DBOperations("D", Quot, QProd, QTax, ref retVal, ref affectedRecords, ref errorDescription);
         }
 
         /// <summary>
@@ -87,8 +84,7 @@ namespace CRM.Dal
         /// <returns>returns 0 on success or negative value on failure</returns>
         public static int ModifyRecord(Quotation Quot, QuotationProduct[] QProd, Quatation_Tax[] QTax, ref int retVal, ref int affectedRecords, ref string errorDescription)
         {
-            int intres = DBOperations("U", Quot, QProd, QTax, ref retVal, ref affectedRecords, ref errorDescription);
-            return intres;
+            return DBOperations("U", Quot, QProd, QTax, ref retVal, ref affectedRecords, ref errorDescription);
         }
 
         /// <summary>

@@ -23,9 +23,7 @@ namespace CRM.Dal
         /// </summary>
         public static string AddRecord(NewClientEntity En, NewLead NL, Product Prod, DestinationEntity[] Dx, Customer c, ref int retVal, ref int affectedRecords, ref string errorDescription)
         {
-            string EnquryID = "";
-            EnquryID = DBOperations("I", CONSTANTVALUE.Decider, En, NL, Prod, Dx, c, ref retVal, ref affectedRecords, ref errorDescription);
-            return EnquryID;
+            return DBOperations("I", CONSTANTVALUE.Decider, En, NL, Prod, Dx, c, ref retVal, ref affectedRecords, ref errorDescription);
         }
 
         /// <summary>
@@ -43,9 +41,7 @@ namespace CRM.Dal
         /// </summary>
         public static string DeleteRecord(NewClientEntity En, NewLead NL, Product Prod, DestinationEntity[] Dx, Customer c, ref int retVal, ref int affectedRecords, ref string errorDescription)
         {
-            string EnquryID = "";
-            EnquryID = DBOperations("D", CONSTANTVALUE.Decider, En, NL, Prod, Dx, c, ref retVal, ref affectedRecords, ref errorDescription);
-            return EnquryID;
+            return DBOperations("D", CONSTANTVALUE.Decider, En, NL, Prod, Dx, c, ref retVal, ref affectedRecords, ref errorDescription);
         }
 
         public static void DeleteRecord1(NewClientEntity En, NewLead NL, Product[] Prod, DestinationEntity[] Dx, Customer c, ref int retVal, ref int affectedRecords, ref string errorDescription)
@@ -59,9 +55,7 @@ namespace CRM.Dal
         /// </summary>
         public static string ModifyRecord(NewClientEntity En, NewLead NL, Product Prod, DestinationEntity[] Dx, Customer c, ref int retVal, ref int affectedRecords, ref string errorDescription)
         {
-            string EnquryID = "";
-            EnquryID = DBOperations("U", CONSTANTVALUE.Decider, En, NL, Prod, Dx, c, ref retVal, ref affectedRecords, ref errorDescription);
-            return EnquryID;
+            return DBOperations("U", CONSTANTVALUE.Decider, En, NL, Prod, Dx, c, ref retVal, ref affectedRecords, ref errorDescription);
         }
 
         public static void ModifyRecord1(NewClientEntity En, NewLead NL, Product[] Prod, DestinationEntity[] Dx, Customer c, ref int retVal, ref int affectedRecords, ref string errorDescription)

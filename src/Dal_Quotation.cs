@@ -26,21 +26,17 @@ namespace CRM.Dal
 
             // The return value is the scalar from the procedure, or 0 on failure with retVal set
             // to -1 (database) or -2 (other).
-            int QuoteNoIs = DBOperations("I", Quot, QProd, QTax, QExpenses, ref retVal, ref affectedRecords, ref errorDescription);
-
-            return QuoteNoIs;
+            return DBOperations("I", Quot, QProd, QTax, QExpenses, ref retVal, ref affectedRecords, ref errorDescription);
         }
 
         public static int DeleteRecord(Quotation Quot, QuotationProduct[] QProd, Quatation_Tax[] QTax, Quatation_Expenses[] QExpenses, ref int retVal, ref int affectedRecords, ref string errorDescription)
         {
-            int QuoteNoIs = DBOperations("D", Quot, QProd, QTax, QExpenses, ref retVal, ref affectedRecords, ref errorDescription);
-            return QuoteNoIs;
+            return DBOperations("D", Quot, QProd, QTax, QExpenses, ref retVal, ref affectedRecords, ref errorDescription);
         }
 
         public static int ModifyRecord(Quotation Quot, QuotationProduct[] QProd, Quatation_Tax[] QTax, Quatation_Expenses[] QExpenses, ref int retVal, ref int affectedRecords, ref string errorDescription)
         {
-            int QuoteNoIs = DBOperations("U", Quot, QProd, QTax, QExpenses, ref retVal, ref affectedRecords, ref errorDescription);
-            return QuoteNoIs;
+            return DBOperations("U", Quot, QProd, QTax, QExpenses, ref retVal, ref affectedRecords, ref errorDescription);
         }
         public static DataSet GetQuotation()
         {

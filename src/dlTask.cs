@@ -108,8 +108,7 @@ namespace CRM.Dal
         /// <returns>Data Set</returns>
         public static System.Data.DataSet GetTask(int TaskId, int AssignId, int ProjectId, int intAssignById, int Tid, string Created)
         {
-            System.Data.DataSet dshierarchy = GetTaskDetails(TaskId, AssignId, ProjectId, intAssignById, Tid, Created);
-            return dshierarchy;
+            return GetTaskDetails(TaskId, AssignId, ProjectId, intAssignById, Tid, Created);
         }
 
         /// <param name="TaskId">Int</param>
