@@ -190,30 +190,30 @@ namespace CRM.Dal
         /// <returns>A dataset containing Product details</returns>
         private static DataSet GetQuotationDetails(int EnquiryId)
         {
-            DataSet canDS = new DataSet();
+            DataSet ds = new DataSet();
 
             try
             {
-                Quotation objcandidate = new Quotation();
-                objcandidate.intQuotationId = EnquiryId;
+                Quotation objQuotation = new Quotation();
+                objQuotation.intQuotationId = EnquiryId;
                 // This XML is built but not used; only the integer parameter is sent.
-                string xmlEnquiryId = CommonMethod.GetXML(objcandidate, objcandidate.GetType());
+                string xmlEnquiryId = CommonMethod.GetXML(objQuotation, objQuotation.GetType());
                 Database RMSadb = DatabaseFactory.CreateDatabase();
-                DbDataAdapter objcan_adapter = RMSadb.GetDataAdapter();
-                DbCommand RMScan_Command = RMSadb.GetStoredProcCommand("Proc_Crm_GetProductDetailsViaEnquiryId");
+                DbDataAdapter da = RMSadb.GetDataAdapter();
+                DbCommand cmd = RMSadb.GetStoredProcCommand("Proc_Crm_GetProductDetailsViaEnquiryId");
                 // The quotation id field of the object is filled from EnquiryId, but the procedure
                 // receives it as @intEnquiryId.
-                RMSadb.AddInParameter(RMScan_Command, "@intEnquiryId", DbType.Int32, EnquiryId);
+                RMSadb.AddInParameter(cmd, "@intEnquiryId", DbType.Int32, EnquiryId);
      
                 using (DbConnection conn = RMSadb.CreateConnection())
                 {
-                    objcan_adapter.SelectCommand = RMScan_Command;
-                    objcan_adapter.SelectCommand.Connection = conn;
-                    objcan_adapter.Fill(canDS);
+                    da.SelectCommand = cmd;
+                    da.SelectCommand.Connection = conn;
+                    da.Fill(ds);
                 }
 
 
-                return canDS;
+                return ds;
             }
             catch (SqlException)
             {
@@ -230,25 +230,25 @@ namespace CRM.Dal
         /// </summary>
         private static DataSet GetVATDetails(int ItemMasterId,int BrandId,int SizeId)
         {
-            DataSet canDS = new DataSet();
+            DataSet ds = new DataSet();
 
             try
             {
                 Database RMSadb = DatabaseFactory.CreateDatabase();
-                DbDataAdapter objcan_adapter = RMSadb.GetDataAdapter();
-                DbCommand RMScan_Command = RMSadb.GetStoredProcCommand("CRM_Proc_GetVatTaxTypeAndVatAmount");
-                RMSadb.AddInParameter(RMScan_Command, "@MasterItemId", DbType.Int32, ItemMasterId);
-                RMSadb.AddInParameter(RMScan_Command, "@BrandId", DbType.Int32, BrandId);
-                RMSadb.AddInParameter(RMScan_Command, "@SizeId", DbType.Int32, SizeId);
+                DbDataAdapter da = RMSadb.GetDataAdapter();
+                DbCommand cmd = RMSadb.GetStoredProcCommand("CRM_Proc_GetVatTaxTypeAndVatAmount");
+                RMSadb.AddInParameter(cmd, "@MasterItemId", DbType.Int32, ItemMasterId);
+                RMSadb.AddInParameter(cmd, "@BrandId", DbType.Int32, BrandId);
+                RMSadb.AddInParameter(cmd, "@SizeId", DbType.Int32, SizeId);
                 using (DbConnection conn = RMSadb.CreateConnection())
                 {
-                    objcan_adapter.SelectCommand = RMScan_Command;
-                    objcan_adapter.SelectCommand.Connection = conn;
-                    objcan_adapter.Fill(canDS);
+                    da.SelectCommand = cmd;
+                    da.SelectCommand.Connection = conn;
+                    da.Fill(ds);
                 }
 
 
-                return canDS;
+                return ds;
             }
             catch (SqlException)
             {
