@@ -12,17 +12,17 @@ namespace CRM.Dal
    /// </summary>
    public class dlTask
     {
-        private static string theValue;
+        private static string _user;
 
         public static string User
         {
             get
             {
-                return theValue;
+                return _user;
             }
             set
             {
-                theValue = value;
+                _user = value;
             }
         }
 
@@ -122,7 +122,7 @@ namespace CRM.Dal
         private static System.Data.DataSet GetTaskDetails(int TaskId, int AssignId, int ProjectId, int intAssignById, int Tid, string Created)
         {
             // Any failure is rethrown, so an empty DataSet always means no task.
-            System.Data.DataSet dshierarchy = new System.Data.DataSet();
+            System.Data.DataSet dsTask = new System.Data.DataSet();
             try
             {
                 Microsoft.Practices.EnterpriseLibrary.Data.Database database =
@@ -141,9 +141,9 @@ namespace CRM.Dal
                 {
                     da.SelectCommand = comd;
                     da.SelectCommand.Connection = conn;
-                    da.Fill(dshierarchy);
+                    da.Fill(dsTask);
                 }
-                return dshierarchy;
+                return dsTask;
             }
             catch (System.Data.SqlClient.SqlException ex)
             {
