@@ -265,8 +265,7 @@ namespace CRM.Dal
 
         public static System.Data.DataSet View_DC_Assigned(int SM_ID)
         {
-            System.Data.DataSet dataSet = View_DC_Assigned_Details(SM_ID);
-            return dataSet;
+            return View_DC_Assigned_Details(SM_ID);
         }
 
         private static System.Data.DataSet View_DC_Assigned_Details(int SM_ID)
@@ -307,8 +306,7 @@ namespace CRM.Dal
 
         public static System.Data.DataSet View_AMC_Complaint()
         {
-            System.Data.DataSet dataSet = View_AMC_Complaint_Details();
-            return dataSet;
+            return View_AMC_Complaint_Details();
         }
 
         private static System.Data.DataSet View_AMC_Complaint_Details()

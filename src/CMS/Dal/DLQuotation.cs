@@ -63,26 +63,22 @@ namespace CRM.Dal.CMS.Dal
         /// </summary>
         public static System.Data.DataSet GetQuotation()
         {
-            System.Data.DataSet dataSet = GetQuotationDetails(0);
-            return dataSet;
+            return GetQuotationDetails(0);
         }
 
         public static System.Data.DataSet GetQuotation(int EnquiryId)
         {
-            System.Data.DataSet dataSet = GetQuotationDetails(EnquiryId);
-            return dataSet;
+            return GetQuotationDetails(EnquiryId);
         }
 
         public static System.Data.DataSet GetEnquiryDetailsCRM(int EnquiryId)
         {
-            System.Data.DataSet dataSet = GetCRMEnquiryDetails(EnquiryId);
-            return dataSet;
+            return GetCRMEnquiryDetails(EnquiryId);
         }
 
         public static System.Data.DataSet GetQuotationByQtnId(int QuotationId)
         {
-            System.Data.DataSet dataSet = GetQuotationDetailsByQtnId(QuotationId);
-            return dataSet;
+            return GetQuotationDetailsByQtnId(QuotationId);
         }
 
 
