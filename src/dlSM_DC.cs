@@ -270,7 +270,7 @@ namespace CRM.Dal
 
         private static System.Data.DataSet View_DC_Assigned_Details(int SM_ID)
         {
-            System.Data.DataSet dturnover = new System.Data.DataSet();
+            System.Data.DataSet ds = new System.Data.DataSet();
             try
             {
                 // A blank allotment is built so that only SM_Id is meaningful. The procedure
@@ -290,9 +290,9 @@ namespace CRM.Dal
                 {
                     da.SelectCommand = comd;
                     da.SelectCommand.Connection = conn;
-                    da.Fill(dturnover);
+                    da.Fill(ds);
                 }
-                return dturnover;
+                return ds;
             }
             catch (System.Data.SqlClient.SqlException ex)
             {
@@ -311,7 +311,7 @@ namespace CRM.Dal
 
         private static System.Data.DataSet View_AMC_Complaint_Details()
         {
-            System.Data.DataSet dturnover = new System.Data.DataSet();
+            System.Data.DataSet ds = new System.Data.DataSet();
             try
             {
 
@@ -328,9 +328,9 @@ namespace CRM.Dal
                 {
                     da.SelectCommand = comd;
                     da.SelectCommand.Connection = conn;
-                    da.Fill(dturnover);
+                    da.Fill(ds);
                 }
-                return dturnover;
+                return ds;
             }
             catch (System.Data.SqlClient.SqlException ex)
             {

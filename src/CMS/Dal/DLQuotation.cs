@@ -140,7 +140,7 @@ namespace CRM.Dal.CMS.Dal
         private static System.Data.DataSet GetQuotationDetails(int EnquiryId)
         {
             // Any failure is rethrown, so an empty result always means no rows.
-            System.Data.DataSet dturnover = new System.Data.DataSet();
+            System.Data.DataSet ds = new System.Data.DataSet();
             try
             {
                 AMCQuotationMaster Quot = new AMCQuotationMaster(); 
@@ -157,9 +157,9 @@ namespace CRM.Dal.CMS.Dal
                     da.SelectCommand.Connection = conn;
                     // Fill opens and closes the connection itself when it is closed, so there is
                     // no explicit Open here.
-                    da.Fill(dturnover);
+                    da.Fill(ds);
                 }
-                return dturnover;
+                return ds;
             }
             catch (System.Data.SqlClient.SqlException ex)
             {
@@ -178,7 +178,7 @@ namespace CRM.Dal.CMS.Dal
         /// <returns>Data Set</returns>
         private static System.Data.DataSet GetCRMEnquiryDetails(int EnquiryId)
         {
-            System.Data.DataSet dturnover = new System.Data.DataSet();
+            System.Data.DataSet ds = new System.Data.DataSet();
             try
             {
                 // Only the id reaches the procedure. The serialised entity is built but is not
@@ -196,9 +196,9 @@ namespace CRM.Dal.CMS.Dal
                 {
                     da.SelectCommand = comd;
                     da.SelectCommand.Connection = conn;
-                    da.Fill(dturnover);
+                    da.Fill(ds);
                 }
-                return dturnover;
+                return ds;
             }
             catch (System.Data.SqlClient.SqlException ex)
             {
@@ -217,7 +217,7 @@ namespace CRM.Dal.CMS.Dal
         /// <returns>Data Set</returns>
         private static System.Data.DataSet GetQuotationDetailsByQtnId(int QuotationId)
         {
-            System.Data.DataSet dturnover = new System.Data.DataSet();
+            System.Data.DataSet ds = new System.Data.DataSet();
             try
             {
                 AMCQuotationMaster Quot = new AMCQuotationMaster();
@@ -233,9 +233,9 @@ namespace CRM.Dal.CMS.Dal
                 {
                     da.SelectCommand = comd;
                     da.SelectCommand.Connection = conn;
-                    da.Fill(dturnover);
+                    da.Fill(ds);
                 }
-                return dturnover;
+                return ds;
             }
             catch (System.Data.SqlClient.SqlException ex)
             {
