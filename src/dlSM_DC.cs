@@ -11,17 +11,17 @@ namespace CRM.Dal
     /// </summary>
     public class dlSM_DC
     {
-        private static string theValue;
+        private static string _user;
 
         public static string User
         {
             get
             {
-                return theValue;
+                return _user;
             }
             set
             {
-                theValue = value;
+                _user = value;
             }
         }
 

@@ -12,7 +12,7 @@ namespace CRM.Dal.CMS.Dal
     /// </summary>
     public class DLQuotation
     {
-        private static string theValue;
+        private static string _user;
 
         /// <summary>
         /// Process-wide static value shared by every caller. None of the shown methods read it.
@@ -21,11 +21,11 @@ namespace CRM.Dal.CMS.Dal
         {
             get
             {
-                return theValue;
+                return _user;
             }
             set
             {
-                theValue = value;
+                _user = value;
             }
         }
 
