@@ -35,11 +35,11 @@ namespace CRM.Dal.CMS.Dal
 
         private static List<SearchComplaintResult> DBSearch(Entity.CMS.Entity.CompalintSearch obj)
         {
-            string Mainstate = CommonMethod.GetXML(obj, obj.GetType());
+            string xmlSearchCriteria = CommonMethod.GetXML(obj, obj.GetType());
             Database objData = DatabaseFactory.CreateDatabase();             
 
             DbCommand objCmd = objData.GetStoredProcCommand("proc_CMS_Compalint_SEARCH");
-            objData.AddInParameter(objCmd, "@Searchprmts", DbType.Xml, Mainstate);
+            objData.AddInParameter(objCmd, "@Searchprmts", DbType.Xml, xmlSearchCriteria);
             // Disposing the reader ends the read; all rows are copied into the list first.
             using (IDataReader objReader = objData.ExecuteReader(objCmd))
             {
