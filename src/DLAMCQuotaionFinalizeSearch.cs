@@ -44,7 +44,7 @@ namespace CRM.Dal
                     {
                         // Convert.ToInt32 on a NULL column's empty string throws FormatException,
                         // which aborts the whole search and yields null.
-                        AMCQuotationSearchResult ProdSearch = new AMCQuotationSearchResult()
+                        AMCQuotationSearchResult QuotationResult = new AMCQuotationSearchResult()
                         {
                             intQuotationId = Convert.ToInt32(idr["intQuotationId"].ToString()), 
                             vcrQuotationCode = idr["vcrQuotationCode"].ToString(), 
@@ -54,7 +54,7 @@ namespace CRM.Dal
                             vcrCompanyName = idr["vcrCompanyName"].ToString(),
                             bitFinalizeForAMC = Convert.ToInt32(idr["bitFinalizeForAMC"].ToString())
                         };
-                        lst.Add(ProdSearch);
+                        lst.Add(QuotationResult);
                     }
                     return lst;
                 }
