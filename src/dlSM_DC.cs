@@ -11,17 +11,17 @@ namespace CRM.Dal
     /// </summary>
     public class dlSM_DC
     {
-        private static string theValue;
+        private static string _user;
 
         public static string User
         {
             get
             {
-                return theValue;
+                return _user;
             }
             set
             {
-                theValue = value;
+                _user = value;
             }
         }
 
@@ -265,13 +265,12 @@ namespace CRM.Dal
 
         public static System.Data.DataSet View_DC_Assigned(int SM_ID)
         {
-            System.Data.DataSet dataSet = View_DC_Assigned_Details(SM_ID);
-            return dataSet;
+            return View_DC_Assigned_Details(SM_ID);
         }
 
         private static System.Data.DataSet View_DC_Assigned_Details(int SM_ID)
         {
-            System.Data.DataSet dturnover = new System.Data.DataSet();
+            System.Data.DataSet ds = new System.Data.DataSet();
             try
             {
                 // A blank allotment is built so that only SM_Id is meaningful. The procedure
@@ -291,9 +290,9 @@ namespace CRM.Dal
                 {
                     da.SelectCommand = comd;
                     da.SelectCommand.Connection = conn;
-                    da.Fill(dturnover);
+                    da.Fill(ds);
                 }
-                return dturnover;
+                return ds;
             }
             catch (System.Data.SqlClient.SqlException ex)
             {
@@ -307,13 +306,12 @@ namespace CRM.Dal
 
         public static System.Data.DataSet View_AMC_Complaint()
         {
-            System.Data.DataSet dataSet = View_AMC_Complaint_Details();
-            return dataSet;
+            return View_AMC_Complaint_Details();
         }
 
         private static System.Data.DataSet View_AMC_Complaint_Details()
         {
-            System.Data.DataSet dturnover = new System.Data.DataSet();
+            System.Data.DataSet ds = new System.Data.DataSet();
             try
             {
 
@@ -330,9 +328,9 @@ namespace CRM.Dal
                 {
                     da.SelectCommand = comd;
                     da.SelectCommand.Connection = conn;
-                    da.Fill(dturnover);
+                    da.Fill(ds);
                 }
-                return dturnover;
+                return ds;
             }
             catch (System.Data.SqlClient.SqlException ex)
             {

@@ -12,7 +12,7 @@ namespace CRM.Dal.CMS.Dal
     /// </summary>
     public class DLQuotation
     {
-        private static string theValue;
+        private static string _user;
 
         /// <summary>
         /// Process-wide static value shared by every caller. None of the shown methods read it.
@@ -21,11 +21,11 @@ namespace CRM.Dal.CMS.Dal
         {
             get
             {
-                return theValue;
+                return _user;
             }
             set
             {
-                theValue = value;
+                _user = value;
             }
         }
 
@@ -63,26 +63,22 @@ namespace CRM.Dal.CMS.Dal
         /// </summary>
         public static System.Data.DataSet GetQuotation()
         {
-            System.Data.DataSet dataSet = GetQuotationDetails(0);
-            return dataSet;
+            return GetQuotationDetails(0);
         }
 
         public static System.Data.DataSet GetQuotation(int EnquiryId)
         {
-            System.Data.DataSet dataSet = GetQuotationDetails(EnquiryId);
-            return dataSet;
+            return GetQuotationDetails(EnquiryId);
         }
 
         public static System.Data.DataSet GetEnquiryDetailsCRM(int EnquiryId)
         {
-            System.Data.DataSet dataSet = GetCRMEnquiryDetails(EnquiryId);
-            return dataSet;
+            return GetCRMEnquiryDetails(EnquiryId);
         }
 
         public static System.Data.DataSet GetQuotationByQtnId(int QuotationId)
         {
-            System.Data.DataSet dataSet = GetQuotationDetailsByQtnId(QuotationId);
-            return dataSet;
+            return GetQuotationDetailsByQtnId(QuotationId);
         }
 
 
@@ -144,7 +140,7 @@ namespace CRM.Dal.CMS.Dal
         private static System.Data.DataSet GetQuotationDetails(int EnquiryId)
         {
             // Any failure is rethrown, so an empty result always means no rows.
-            System.Data.DataSet dturnover = new System.Data.DataSet();
+            System.Data.DataSet ds = new System.Data.DataSet();
             try
             {
                 AMCQuotationMaster Quot = new AMCQuotationMaster(); 
@@ -161,9 +157,9 @@ namespace CRM.Dal.CMS.Dal
                     da.SelectCommand.Connection = conn;
                     // Fill opens and closes the connection itself when it is closed, so there is
                     // no explicit Open here.
-                    da.Fill(dturnover);
+                    da.Fill(ds);
                 }
-                return dturnover;
+                return ds;
             }
             catch (System.Data.SqlClient.SqlException ex)
             {
@@ -182,7 +178,7 @@ namespace CRM.Dal.CMS.Dal
         /// <returns>Data Set</returns>
         private static System.Data.DataSet GetCRMEnquiryDetails(int EnquiryId)
         {
-            System.Data.DataSet dturnover = new System.Data.DataSet();
+            System.Data.DataSet ds = new System.Data.DataSet();
             try
             {
                 // Only the id reaches the procedure. The serialised entity is built but is not
@@ -200,9 +196,9 @@ namespace CRM.Dal.CMS.Dal
                 {
                     da.SelectCommand = comd;
                     da.SelectCommand.Connection = conn;
-                    da.Fill(dturnover);
+                    da.Fill(ds);
                 }
-                return dturnover;
+                return ds;
             }
             catch (System.Data.SqlClient.SqlException ex)
             {
@@ -221,7 +217,7 @@ namespace CRM.Dal.CMS.Dal
         /// <returns>Data Set</returns>
         private static System.Data.DataSet GetQuotationDetailsByQtnId(int QuotationId)
         {
-            System.Data.DataSet dturnover = new System.Data.DataSet();
+            System.Data.DataSet ds = new System.Data.DataSet();
             try
             {
                 AMCQuotationMaster Quot = new AMCQuotationMaster();
@@ -237,9 +233,9 @@ namespace CRM.Dal.CMS.Dal
                 {
                     da.SelectCommand = comd;
                     da.SelectCommand.Connection = conn;
-                    da.Fill(dturnover);
+                    da.Fill(ds);
                 }
-                return dturnover;
+                return ds;
             }
             catch (System.Data.SqlClient.SqlException ex)
             {
