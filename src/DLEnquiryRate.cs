@@ -60,13 +60,13 @@ namespace CRM.Dal
 
             // Serialization runs outside the try block. An exception here reaches the caller
             // instead of being turned into retVal -2.
-            string xml3 = CommonMethod.GetXML(Px, Px.GetType());
-            string xml1 = CommonMethod.GetXML(Dx, Dx.GetType());
-            string xml2 = CommonMethod.GetXML(En, En.GetType());
-            string s = CommonMethod.GetXML(RM, RM.GetType());
-            string s1 = CommonMethod.GetXML(RP, RP.GetType());
-            string s2 = CommonMethod.GetXML(RV, RV.GetType());
-            string s3 = CommonMethod.GetXML(NV, NV.GetType());
+            string xmlPersons = CommonMethod.GetXML(Px, Px.GetType());
+            string xmlDestinations = CommonMethod.GetXML(Dx, Dx.GetType());
+            string xmlNewClients = CommonMethod.GetXML(En, En.GetType());
+            string xmlRateMaster = CommonMethod.GetXML(RM, RM.GetType());
+            string xmlRateProducts = CommonMethod.GetXML(RP, RP.GetType());
+            string xmlRateVendors = CommonMethod.GetXML(RV, RV.GetType());
+            string xmlNewVendors = CommonMethod.GetXML(NV, NV.GetType());
             try
             {
                 Database database = DatabaseFactory.CreateDatabase();
@@ -76,13 +76,13 @@ namespace CRM.Dal
                     DbCommand StoreProcedure = database.GetStoredProcCommand("sp_Trn_Purchase_EnquiryRateMaster_Operation_test");
                     StoreProcedure.Connection = connection;
                     connection.Open();
-                    database.AddInParameter(StoreProcedure, "@newDestination", DbType.Xml, xml1);
-                    database.AddInParameter(StoreProcedure, "@NewClientxml", DbType.Xml, xml2);
-                    database.AddInParameter(StoreProcedure, "@PersonDetails", DbType.Xml, xml3);
-                    database.AddInParameter(StoreProcedure, "@EnquiryRateMaster", DbType.Xml, s);
-                    database.AddInParameter(StoreProcedure, "@EnquiryRateProduct", DbType.Xml, s1);
-                    database.AddInParameter(StoreProcedure, "@EnquiryRateVendor", DbType.Xml, s2);
-                    database.AddInParameter(StoreProcedure, "@EnquiryRateNewVendor", DbType.Xml, s3);
+                    database.AddInParameter(StoreProcedure, "@newDestination", DbType.Xml, xmlDestinations);
+                    database.AddInParameter(StoreProcedure, "@NewClientxml", DbType.Xml, xmlNewClients);
+                    database.AddInParameter(StoreProcedure, "@PersonDetails", DbType.Xml, xmlPersons);
+                    database.AddInParameter(StoreProcedure, "@EnquiryRateMaster", DbType.Xml, xmlRateMaster);
+                    database.AddInParameter(StoreProcedure, "@EnquiryRateProduct", DbType.Xml, xmlRateProducts);
+                    database.AddInParameter(StoreProcedure, "@EnquiryRateVendor", DbType.Xml, xmlRateVendors);
+                    database.AddInParameter(StoreProcedure, "@EnquiryRateNewVendor", DbType.Xml, xmlNewVendors);
                     // Every other parameter is XML. The procedure gets the whole master, the
                     // detail rows and the related lists in one call, so the batch succeeds or
                     // fails together on the server side.
@@ -145,10 +145,10 @@ namespace CRM.Dal
             retVal = 0;
 
 
-            string xml3 = CommonMethod.GetXML(Px, Px.GetType());
-            string xml1 = CommonMethod.GetXML(Dx, Dx.GetType());
-            string xml2 = CommonMethod.GetXML(En, En.GetType());
-            string s2 = CommonMethod.GetXML(RV, RV.GetType());
+            string xmlPersons = CommonMethod.GetXML(Px, Px.GetType());
+            string xmlDestinations = CommonMethod.GetXML(Dx, Dx.GetType());
+            string xmlNewClients = CommonMethod.GetXML(En, En.GetType());
+            string xmlRateVendors = CommonMethod.GetXML(RV, RV.GetType());
 
             try
             {
@@ -160,10 +160,10 @@ namespace CRM.Dal
                     DbCommand StoreProcedure = database.GetStoredProcCommand("sp_Trn_Purchase_Quotation_Operation");
                     StoreProcedure.Connection = connection;
                     connection.Open();
-                    database.AddInParameter(StoreProcedure, "@newDestination", DbType.Xml, xml1);
-                    database.AddInParameter(StoreProcedure, "@NewClientxml", DbType.Xml, xml2);
-                    database.AddInParameter(StoreProcedure, "@PersonDetails", DbType.Xml, xml3);
-                    database.AddInParameter(StoreProcedure, "@EnquiryRateVendor", DbType.Xml, s2);
+                    database.AddInParameter(StoreProcedure, "@newDestination", DbType.Xml, xmlDestinations);
+                    database.AddInParameter(StoreProcedure, "@NewClientxml", DbType.Xml, xmlNewClients);
+                    database.AddInParameter(StoreProcedure, "@PersonDetails", DbType.Xml, xmlPersons);
+                    database.AddInParameter(StoreProcedure, "@EnquiryRateVendor", DbType.Xml, xmlRateVendors);
                     // For "I" the caller still supplies intQuotationId. What the procedure does
                     // with it on insert is set inside the procedure.
                     database.AddInParameter(StoreProcedure, "@intQuotationId", DbType.Int32, intQuotationId);
