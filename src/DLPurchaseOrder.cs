@@ -40,10 +40,10 @@ namespace CRM.Dal
             int returnvalue;
             // These calls sit outside the try, so a null argument throws to the caller instead of
             // setting errorDescription.
-            string strXML1 = CommonMethod.GetXML(po, po.GetType());
-            string strXML = CommonMethod.GetXML(pod, pod.GetType());
+            string xmlOrder = CommonMethod.GetXML(po, po.GetType());
+            string xmlOrderDrec = CommonMethod.GetXML(pod, pod.GetType());
             string xmlPEX = CommonMethod.GetXML(poex, poex.GetType());
-            string strXMl2 = CommonMethod.GetXML(para, para.GetType());
+            string xmlItemParameters = CommonMethod.GetXML(para, para.GetType());
 
             try
             {
@@ -55,12 +55,12 @@ namespace CRM.Dal
                     dbconn.Open();
 
 
-                    db.AddInParameter(dbcomm, "@PurchaseOrder", DbType.Xml, strXML1);
-                    db.AddInParameter(dbcomm, "@PurchaseOrderDrec", DbType.Xml, strXML);
+                    db.AddInParameter(dbcomm, "@PurchaseOrder", DbType.Xml, xmlOrder);
+                    db.AddInParameter(dbcomm, "@PurchaseOrderDrec", DbType.Xml, xmlOrderDrec);
                     db.AddInParameter(dbcomm, "@xmlPurchaseExpenses", DbType.Xml, xmlPEX);                   
                     db.AddInParameter(dbcomm, "@TaskOprns", DbType.String, operationType);
                     // Item parameters are sent as a string, not as Xml like the other three.
-                    db.AddInParameter(dbcomm, "@ItemParameterDetails", DbType.String, strXMl2);
+                    db.AddInParameter(dbcomm, "@ItemParameterDetails", DbType.String, xmlItemParameters);
 
                     // Convert.ToInt32 on a missing or DBNull scalar gives 0, or throws for DBNull
                     // and lands in the general catch; either way a procedure that selects nothing
@@ -108,14 +108,14 @@ namespace CRM.Dal
             retVal = 0;
             int returnvalue;
             // As above, serialization is outside the try, so null arrays throw to the caller.
-            string strXML1 = CommonMethod.GetXML(po, po.GetType());
-            string strXML = CommonMethod.GetXML(pod, pod.GetType());
-            string strXML2Scrap = CommonMethod.GetXML(podScrap, podScrap.GetType());
-            string strXML3 = CommonMethod.GetXML(poa, poa.GetType());
-            string strXML4 = CommonMethod.GetXML(porm, porm.GetType());
-            string strXML5 = CommonMethod.GetXML(Popm, Popm.GetType()); 
-            string strXML43 = CommonMethod.GetXML(UsedScrap, UsedScrap.GetType());
-            string strXML44 = CommonMethod.GetXML(UsedScrapdrec, UsedScrapdrec.GetType());
+            string xmlOrder = CommonMethod.GetXML(po, po.GetType());
+            string xmlOrderDrec = CommonMethod.GetXML(pod, pod.GetType());
+            string xmlScrap = CommonMethod.GetXML(podScrap, podScrap.GetType());
+            string xmlAccount = CommonMethod.GetXML(poa, poa.GetType());
+            string xmlRawMaterial = CommonMethod.GetXML(porm, porm.GetType());
+            string xmlPackagingMaterial = CommonMethod.GetXML(Popm, Popm.GetType()); 
+            string xmlUsedScrap = CommonMethod.GetXML(UsedScrap, UsedScrap.GetType());
+            string xmlUsedScrapDrec = CommonMethod.GetXML(UsedScrapdrec, UsedScrapdrec.GetType());
             try
             {
                 Database db = Microsoft.Practices.EnterpriseLibrary.Data.DatabaseFactory.CreateDatabase();
@@ -124,16 +124,16 @@ namespace CRM.Dal
                     DbCommand dbcomm = db.GetStoredProcCommand("proc_PurchaseOrderForProduction_Operations");
                     dbcomm.Connection = dbconn;
                     dbconn.Open();
-                    db.AddInParameter(dbcomm, "@PurchaseOrder", DbType.Xml, strXML1);
-                    db.AddInParameter(dbcomm, "@PurchaseOrderDrec", DbType.Xml, strXML);                  
-                    db.AddInParameter(dbcomm, "@PurchaseOrderScrap", DbType.Xml, strXML2Scrap);                
-                    db.AddInParameter(dbcomm, "@PurchaseOrderAccount", DbType.Xml, strXML3);
+                    db.AddInParameter(dbcomm, "@PurchaseOrder", DbType.Xml, xmlOrder);
+                    db.AddInParameter(dbcomm, "@PurchaseOrderDrec", DbType.Xml, xmlOrderDrec);                  
+                    db.AddInParameter(dbcomm, "@PurchaseOrderScrap", DbType.Xml, xmlScrap);                
+                    db.AddInParameter(dbcomm, "@PurchaseOrderAccount", DbType.Xml, xmlAccount);
                     // Parameter names must match the procedure's spelling exactly, including
                     // "Purchse".
-                    db.AddInParameter(dbcomm, "@PurchseOrderRawMaterial", DbType.Xml, strXML4);
-                    db.AddInParameter(dbcomm, "@PurchseOrderPackagingMaterial", DbType.Xml, strXML5);
-                    db.AddInParameter(dbcomm, "@UsedScrap", DbType.Xml, strXML43);
-                    db.AddInParameter(dbcomm, "@UsedScrapdrec", DbType.Xml, strXML44);
+                    db.AddInParameter(dbcomm, "@PurchseOrderRawMaterial", DbType.Xml, xmlRawMaterial);
+                    db.AddInParameter(dbcomm, "@PurchseOrderPackagingMaterial", DbType.Xml, xmlPackagingMaterial);
+                    db.AddInParameter(dbcomm, "@UsedScrap", DbType.Xml, xmlUsedScrap);
+                    db.AddInParameter(dbcomm, "@UsedScrapdrec", DbType.Xml, xmlUsedScrapDrec);
                     db.AddInParameter(dbcomm, "@TaskOprns", DbType.String, operationType);
                     returnvalue = Convert.ToInt32(dbcomm.ExecuteScalar());
                     dbconn.Close();
