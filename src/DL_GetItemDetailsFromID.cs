@@ -22,28 +22,28 @@ namespace CRM.Dal
         /// <returns>A dataset containing item values</returns>
         public static DataSet GetItemDetails(int IntemID, int intCompanyID)
         {
-            DataSet canDS = new DataSet();
+            DataSet dsItemDetails = new DataSet();
 
             try
             {
-                Ent_GetItemDetailsByID objcandidate = new Ent_GetItemDetailsByID();
-                objcandidate.intItem_Master_Id = IntemID;
-                objcandidate.intCompany_ID = intCompanyID;
+                Ent_GetItemDetailsByID objGetItemDetails = new Ent_GetItemDetailsByID();
+                objGetItemDetails.intItem_Master_Id = IntemID;
+                objGetItemDetails.intCompany_ID = intCompanyID;
                 Database RMSadb = DatabaseFactory.CreateDatabase();
-                DbDataAdapter objcan_adapter = RMSadb.GetDataAdapter();
-                DbCommand RMScan_Command = RMSadb.GetStoredProcCommand("Proc_Get_ItemDetailsWitItemID");
-                RMSadb.AddInParameter(RMScan_Command, "@intItem_Master_Id", DbType.Int32, objcandidate.intItem_Master_Id);
-                RMSadb.AddInParameter(RMScan_Command, "@intCompany_ID", DbType.Int32, objcandidate.intCompany_ID);
+                DbDataAdapter objAdapter = RMSadb.GetDataAdapter();
+                DbCommand RMSCommand = RMSadb.GetStoredProcCommand("Proc_Get_ItemDetailsWitItemID");
+                RMSadb.AddInParameter(RMSCommand, "@intItem_Master_Id", DbType.Int32, objGetItemDetails.intItem_Master_Id);
+                RMSadb.AddInParameter(RMSCommand, "@intCompany_ID", DbType.Int32, objGetItemDetails.intCompany_ID);
                 // Fill opens and closes the connection itself, so no Open call is needed.
                 using (DbConnection conn = RMSadb.CreateConnection())
                 {
-                    objcan_adapter.SelectCommand = RMScan_Command;
-                    objcan_adapter.SelectCommand.Connection = conn;
-                    objcan_adapter.Fill(canDS);
+                    objAdapter.SelectCommand = RMSCommand;
+                    objAdapter.SelectCommand.Connection = conn;
+                    objAdapter.Fill(dsItemDetails);
                 }
 
 
-                return canDS;
+                return dsItemDetails;
             }
             catch (SqlException)
             {
