@@ -10,17 +10,17 @@ namespace CRM.Dal
     /// </summary>
     public class All_Vendor
     {
-        private static string theValue;
+        private static string _user;
 
         public static string user
         {
             get
             {
-                return theValue;
+                return _user;
             }
             set
             {
-                theValue = value;
+                _user = value;
             }
         }
 
