@@ -28,29 +28,25 @@ namespace CRM.Dal
         public static int AddRecord(RateMaster RM, RateProduct[] RP, RateFitting_Tax[] rft,
             RateFitting_Expenses[] rfe, ref int retVal, ref int affectedRecords, ref string errorDescription)
         {
-            int i = DBOperations("I",RM,RP,rft,rfe,ref retVal,ref affectedRecords,ref errorDescription);
-            return i;
+            return DBOperations("I",RM,RP,rft,rfe,ref retVal,ref affectedRecords,ref errorDescription);
         }
 
         public static int DeleteRecord(RateMaster RM, RateProduct[] RP, RateFitting_Tax[] rft,
             RateFitting_Expenses[] rfe, ref int retVal, ref int affectedRecords, ref string errorDescription)
         {
-            int i = DBOperations("D", RM, RP, rft, rfe, ref retVal, ref affectedRecords, ref errorDescription);
-            return i;
+            return DBOperations("D", RM, RP, rft, rfe, ref retVal, ref affectedRecords, ref errorDescription);
         }
 
         public static int ModifyRecord(RateMaster RM, RateProduct[] RP, RateFitting_Tax[] rft,
             RateFitting_Expenses[] rfe, ref int retVal, ref int affectedRecords, ref string errorDescription)
         {
-            int i = DBOperations("U", RM, RP, rft, rfe, ref retVal, ref affectedRecords, ref errorDescription);
-            return i;
+            return DBOperations("U", RM, RP, rft, rfe, ref retVal, ref affectedRecords, ref errorDescription);
         }
 
         public static int UpdateRecord(RateMaster RM, RateProduct[] RP, RateFitting_Tax[] rft,
             RateFitting_Expenses[] rfe, ref int retVal, ref int affectedRecords, ref string errorDescription)
         {
-            int i = DBOperations("RP", RM, RP, rft, rfe, ref retVal, ref affectedRecords, ref errorDescription);
-            return i;
+            return DBOperations("RP", RM, RP, rft, rfe, ref retVal, ref affectedRecords, ref errorDescription);
         }
 
         /// <summary>
