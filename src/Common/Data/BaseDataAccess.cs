@@ -393,10 +393,10 @@ namespace Common.Data
         /// </summary>
         public void SqlBulkCopy(string tableName, DataTable dtDetails)
         {
-            Database dbCommand = DatabaseFactory.CreateDatabase();
+            Database db = DatabaseFactory.CreateDatabase();
 
             //create bulk copy connction
-            string connstring = dbCommand.ConnectionString;
+            string connstring = db.ConnectionString;
             using (SqlConnection cn = new SqlConnection(connstring))
             {
                 SqlBulkCopy sbc = new SqlBulkCopy(cn);
