@@ -80,9 +80,9 @@ namespace CRM.Dal
 
                 // The procedure must return a row whose first column converts to an int, for
                 // example the new or affected process id.
-                IDataReader process_int = execute(SP_INSERT_UPDATE_DELETE, obj);
-                process_int.Read();
-                InsertedValue = Convert.ToInt32(process_int.GetValue(0));
+                IDataReader dtrprocess = execute(SP_INSERT_UPDATE_DELETE, obj);
+                dtrprocess.Read();
+                InsertedValue = Convert.ToInt32(dtrprocess.GetValue(0));
             }
             catch
             {
