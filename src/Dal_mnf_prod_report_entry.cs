@@ -46,8 +46,8 @@ namespace CRM.Dal
             affectedRecords = 0;
             retVal = 0;
             int temp;
-            string s = CommonMethod.GetXML(ESD, ESD.GetType());
-            string s1 = CommonMethod.GetXML(ERM, ERM.GetType());
+            string batchEntryXml = CommonMethod.GetXML(ESD, ESD.GetType());
+            string rawMaterialXml = CommonMethod.GetXML(ERM, ERM.GetType());
             try
             {
                 Database database = DatabaseFactory.CreateDatabase();
@@ -57,8 +57,8 @@ namespace CRM.Dal
                     DbCommand StoreProcedure = database.GetStoredProcCommand("Proc_Insertupdate_ProductionBatchEntrymain");
                     StoreProcedure.Connection = connection;
                     connection.Open();
-                    database.AddInParameter(StoreProcedure, "@xmlBatchEntry", DbType.Xml, s);
-                    database.AddInParameter(StoreProcedure, "@xmlComponentEntry", DbType.Xml, s1);
+                    database.AddInParameter(StoreProcedure, "@xmlBatchEntry", DbType.Xml, batchEntryXml);
+                    database.AddInParameter(StoreProcedure, "@xmlComponentEntry", DbType.Xml, rawMaterialXml);
                     database.AddInParameter(StoreProcedure, "@EOprn", DbType.String, operationType);
                     // Convert.ToInt32 turns a DBNull or missing scalar into an exception, which
                     // the catch reports as -2. A string result such as "42" parses to 42.
