@@ -24,8 +24,7 @@ namespace CRM.Dal
         public static string DLInsertUpdateRecord(int ledgerid,Bank_Master[] b, ref int affectedRec, ref int retval, ref string errorDesc, string opr)
         {
 
-            string ret = DbOperation(ledgerid, b, ref affectedRec, ref retval, ref errorDesc, opr);
-            return ret;
+            return DbOperation(ledgerid, b, ref affectedRec, ref retval, ref errorDesc, opr);
 
         }
         

@@ -172,9 +172,7 @@ namespace CRM.Dal
         /// </summary>
         public static string DLInsertUpdateRecord(string Opr, Payment_Reference[] PF, Ent_MstAmountFoll entMain, Ent_DrecAmountFoll[] entDrec, ref int retVal, ref int affectedRec, ref string errorDesc)
         {
-            string Save = DBOperation(Opr, PF, entMain, entDrec, ref retVal, ref affectedRec, ref errorDesc);
-
-            return Save;
+            return DBOperation(Opr, PF, entMain, entDrec, ref retVal, ref affectedRec, ref errorDesc);
         }
 
 

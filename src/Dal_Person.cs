@@ -27,8 +27,7 @@ namespace CRM.Dal
         /// </summary>
         public static string DLInsertUpdateRecord(string pastCompanyName, string otherCopmayName, string reasons, int NewClientcode, int pastCompanycode, string Status, int rbstatus, PersonalInformation c, ref int affectedRec, ref int retval, ref string errorDesc, string opr)
         {
-            string a = DBOperation(pastCompanyName, otherCopmayName, reasons, NewClientcode, pastCompanycode, Status, rbstatus, c, ref affectedRec, ref retval, ref errorDesc, opr);
-            return a;
+            return DBOperation(pastCompanyName, otherCopmayName, reasons, NewClientcode, pastCompanycode, Status, rbstatus, c, ref affectedRec, ref retval, ref errorDesc, opr);
         }
 
 

@@ -23,15 +23,12 @@ namespace CRM.Dal
         public static int AddRecord(Ent_Sales_Allocation [] ESA,Ent_Sales_Allocation_drec[] ESD, ref int retVal, ref int affectedRecords, ref string errorDescription)
         {
 
-            int SalesAllocationNoIs = DBOperations("I", ESA, ESD, ref retVal, ref affectedRecords, ref errorDescription);
-
-            return SalesAllocationNoIs;
+            return DBOperations("I", ESA, ESD, ref retVal, ref affectedRecords, ref errorDescription);
         }
 
         public static int ModifyRecord(Ent_Sales_Allocation[] ESA,Ent_Sales_Allocation_drec[] ESD, ref int retVal, ref int affectedRecords, ref string errorDescription)
         {
-            int SalesAllocationNoIs = DBOperations("U", ESA, ESD, ref retVal, ref affectedRecords, ref errorDescription);
-            return SalesAllocationNoIs;
+            return DBOperations("U", ESA, ESD, ref retVal, ref affectedRecords, ref errorDescription);
         }
 
         /// <summary>
