@@ -114,7 +114,7 @@ namespace CRM.Dal
                     db.AddInParameter(dbcomm, "@xmlG", DbType.Xml, strXML3);
                     db.AddInParameter(dbcomm, "@xmlDed", DbType.Xml, strXML4);
                     db.AddInParameter(dbcomm, "@HeaderId", DbType.String, HeaderID);
-                    db.AddInParameter(dbcomm, "@Operation", DbType.String, "V".ToString());
+                    db.AddInParameter(dbcomm, "@Operation", DbType.String, "V");
                     db.AddInParameter(dbcomm, "@intcompanyId", DbType.Int32, CompanyId);
 
                     dt = db.ExecuteDataSet(dbcomm);
