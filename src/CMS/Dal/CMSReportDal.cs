@@ -8,7 +8,7 @@ namespace CRM.Dal.CMS.Dal
 {
   /// <summary>
   /// Report queries for enquiries and tasks. Each call opens its own database from the default
-  /// configuration and returns a DataSet. No exception ever reaches the caller.
+  /// configuration and returns a DataSet. Any error reaches the caller.
   /// </summary>
   public class CMSReportDal
     {
