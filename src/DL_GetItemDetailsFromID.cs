@@ -22,7 +22,7 @@ namespace CRM.Dal
         /// <returns>A dataset containing item values</returns>
         public static DataSet GetItemDetails(int IntemID, int intCompanyID)
         {
-            DataSet dsItemDetails = new DataSet();
+            DataSet ds = new DataSet();
 
             try
             {
@@ -30,20 +30,20 @@ namespace CRM.Dal
                 objGetItemDetails.intItem_Master_Id = IntemID;
                 objGetItemDetails.intCompany_ID = intCompanyID;
                 Database RMSadb = DatabaseFactory.CreateDatabase();
-                DbDataAdapter objAdapter = RMSadb.GetDataAdapter();
-                DbCommand RMSCommand = RMSadb.GetStoredProcCommand("Proc_Get_ItemDetailsWitItemID");
-                RMSadb.AddInParameter(RMSCommand, "@intItem_Master_Id", DbType.Int32, objGetItemDetails.intItem_Master_Id);
-                RMSadb.AddInParameter(RMSCommand, "@intCompany_ID", DbType.Int32, objGetItemDetails.intCompany_ID);
+                DbDataAdapter da = RMSadb.GetDataAdapter();
+                DbCommand cmd = RMSadb.GetStoredProcCommand("Proc_Get_ItemDetailsWitItemID");
+                RMSadb.AddInParameter(cmd, "@intItem_Master_Id", DbType.Int32, objGetItemDetails.intItem_Master_Id);
+                RMSadb.AddInParameter(cmd, "@intCompany_ID", DbType.Int32, objGetItemDetails.intCompany_ID);
                 // Fill opens and closes the connection itself, so no Open call is needed.
                 using (DbConnection conn = RMSadb.CreateConnection())
                 {
-                    objAdapter.SelectCommand = RMSCommand;
-                    objAdapter.SelectCommand.Connection = conn;
-                    objAdapter.Fill(dsItemDetails);
+                    da.SelectCommand = cmd;
+                    da.SelectCommand.Connection = conn;
+                    da.Fill(ds);
                 }
 
 
-                return dsItemDetails;
+                return ds;
             }
             catch (SqlException)
             {
