@@ -26,8 +26,7 @@ namespace CRM.Dal
 
         public static string DLInsertUpdateRecord(Vendor_Demo[] v, ref int affectedRec, ref int retval, ref string errorDesc, string opr)
         {
-            string status = DbOperation(v, ref affectedRec, ref retval, ref errorDesc, opr);
-            return status;
+            return DbOperation(v, ref affectedRec, ref retval, ref errorDesc, opr);
         }
 
         /// <summary>

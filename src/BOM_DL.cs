@@ -22,8 +22,7 @@ namespace CRM.Dal
                 // The values are matched by position to the procedure's parameters, so this order
                 // must follow the procedure's parameter list.
                 object[] param = new object[] { objGetBOM.intBOMID, objGetBOM.intCompanyID };
-                DataSet ds = this.executeDataSet(SP_GET_BOM_ID, param);
-                return ds;
+                return this.executeDataSet(SP_GET_BOM_ID, param);
 
             }
             catch

@@ -108,8 +108,7 @@ namespace CRM.Dal
                                                         objBOM.intItemId
                                                     };
 
-            DataSet ds = executeDataSet(SP_GET_BOM_DETAILS, objSqlSqlParams);
-            return ds;
+            return executeDataSet(SP_GET_BOM_DETAILS, objSqlSqlParams);
 
         }
         #endregion

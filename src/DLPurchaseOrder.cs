@@ -17,14 +17,12 @@ namespace CRM.Dal
 
         public static int AddRecord(PurchaseOrder po, PurchaseOrderDrec[] pod, PurchaseOrderExpenses_Tax[] poex, ItemParameterDetails[] para, ref int retVal, ref int affectedRecords, ref string errorDescription)
         {
-            int returnValue = DBOperations("I", po, pod, poex, para, ref retVal, ref affectedRecords, ref errorDescription);
-            return returnValue;
+            return DBOperations("I", po, pod, poex, para, ref retVal, ref affectedRecords, ref errorDescription);
         }
 
         public static int UpdateRecord(PurchaseOrder po, PurchaseOrderDrec[] pod, PurchaseOrderExpenses_Tax[] poex, ItemParameterDetails[] para, ref int retVal, ref int affectedRecords, ref string errorDescription)
         {
-            int returnValue = DBOperations("U", po, pod, poex, para, ref retVal, ref affectedRecords, ref errorDescription);
-            return returnValue;
+            return DBOperations("U", po, pod, poex, para, ref retVal, ref affectedRecords, ref errorDescription);
         }
 
         /// <summary>
@@ -87,14 +85,12 @@ namespace CRM.Dal
 
         public static int AddRecordForProdPO(PurchaseOrder po, PurchaseOrderDrec[] pod, PurchaseOrderScrap[] podScrap, PurchaseOrderAccountNew[] poa, PurchaseOrderRawMaterial[] porm,PurchaseOrderPackagingMaterial [] Popm,Used_ScrapDetails_Main []UsedScrap,Used_ScrapDetails_Drec []UsedScrapdrec, ref int retVal, ref int affectedRecords, ref string errorDescription)
         {
-            int returnValue = DBOperationsForProdPO("I", po, pod,podScrap, poa, porm,Popm,UsedScrap,UsedScrapdrec, ref retVal, ref affectedRecords, ref errorDescription);
-            return returnValue;
+            return DBOperationsForProdPO("I", po, pod,podScrap, poa, porm,Popm,UsedScrap,UsedScrapdrec, ref retVal, ref affectedRecords, ref errorDescription);
         }
 
         public static int UpdateRecordForProdPO(PurchaseOrder po, PurchaseOrderDrec[] pod,PurchaseOrderScrap[] podScrap, PurchaseOrderAccountNew[] poa, PurchaseOrderRawMaterial[] porm,PurchaseOrderPackagingMaterial [] Popm, Used_ScrapDetails_Main[] UsedScrap, Used_ScrapDetails_Drec[] UsedScrapdrec, ref int retVal, ref int affectedRecords, ref string errorDescription)
         {
-            int returnValue = DBOperationsForProdPO("U", po, pod,podScrap, poa, porm,Popm,UsedScrap,UsedScrapdrec, ref retVal, ref affectedRecords, ref errorDescription);
-            return returnValue;
+            return DBOperationsForProdPO("U", po, pod,podScrap, poa, porm,Popm,UsedScrap,UsedScrapdrec, ref retVal, ref affectedRecords, ref errorDescription);
         }
 
         /// <summary>

@@ -32,8 +32,7 @@ namespace CRM.Dal
         /// </summary>
         public static int AddRecord(PurchaseRequistion pr, PurchaseRequistionProduct[] prd, ref Int32 retVal, ref Int32 affectedRecords, ref string errorDescription)
         {
-            int scalarValue = DBOperations("I", pr, prd, ref retVal, ref affectedRecords, ref errorDescription);
-            return scalarValue;
+            return DBOperations("I", pr, prd, ref retVal, ref affectedRecords, ref errorDescription);
         }
 
         /// <summary>
@@ -41,8 +40,7 @@ namespace CRM.Dal
         /// </summary>
         public static int UpdateRecord(PurchaseRequistion pr, PurchaseRequistionProduct[] prd, ref Int32 retVal, ref Int32 affectedRecords, ref string errorDescription)
         {
-            int scalarValue = DBOperations("U", pr, prd, ref retVal, ref affectedRecords, ref errorDescription);
-            return scalarValue;
+            return DBOperations("U", pr, prd, ref retVal, ref affectedRecords, ref errorDescription);
         }
 
        

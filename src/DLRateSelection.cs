@@ -14,8 +14,7 @@ namespace CRM.Dal
         /// </summary>
         public static int AddRecord(BestRateSelectionMaster bo, BestRate_VendorProductAlloted[] bod, ref int retVal, ref int affectedRecords, ref string errorDescription)
         {
-            int intres = DBOperations("I", bo,bod, ref retVal, ref affectedRecords, ref errorDescription);
-            return intres;
+            return DBOperations("I", bo,bod, ref retVal, ref affectedRecords, ref errorDescription);
         }
 
         /// <summary>

@@ -25,8 +25,7 @@ namespace CRM.Dal
      public static int Addrecords(Ent_Inspection_Main IM, Ent_Inspection_Drec[] ID, Ent_Inspection_Faulty[] IF, Ent_Inspection_Account_Drec[] IA, Ent_Inspection_Faulty_Account_Drec[] IFA, ref int retVal, ref int affectedRec, ref string Errordescription, string Operation_Type)
         {
             // Returns the id produced by the procedure, or 0 on failure with retVal set to -1.
-            int rtOP = Dboperations(IM, ID, IF, IA, IFA, ref retVal, Operation_Type, ref affectedRec, ref Errordescription);
-            return rtOP;
+            return Dboperations(IM, ID, IF, IA, IFA, ref retVal, Operation_Type, ref affectedRec, ref Errordescription);
 
         }
         private static int Dboperations(Ent_Inspection_Main IM, Ent_Inspection_Drec[] ID, Ent_Inspection_Faulty[] IF, Ent_Inspection_Account_Drec[] IA, Ent_Inspection_Faulty_Account_Drec[] IFA, ref int retVal, string Operation, ref int affectedRec, ref string Errordescription)

@@ -26,9 +26,7 @@ namespace CRM.Dal
         public static string DLInsertUpdate(Item_Entity[] i, ref int affectedrec, ref string errorDesc, ref int retval,string opr)
         {
 
-            string result = DBOperation(i,ref affectedrec, ref errorDesc, ref retval,opr);
-            
-            return result;
+            return DBOperation(i,ref affectedrec, ref errorDesc, ref retval,opr);
         }
         /// <summary>
         /// Returns "success" only when ExecuteNonQuery completes; on any failure it returns null

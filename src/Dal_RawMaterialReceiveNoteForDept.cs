@@ -22,8 +22,7 @@ namespace CRM.Dal
         public static int AddRecord(int issuedid,RawMaterialReceiveNoteForDept[] grfd, RawMaterialReceiptNote_DeptMain main, RawMaterialReceiptNote_DeptDrec[] drec, RawMaterialReceiptNote_DeptPending[] pending, ref int retVal, ref int affectedRecords, ref string errorDescription)
         {
 
-            int returnValue = DBOperations(issuedid, "I", grfd,main, drec, pending, ref retVal, ref affectedRecords, ref errorDescription);
-            return returnValue;
+            return DBOperations(issuedid, "I", grfd,main, drec, pending, ref retVal, ref affectedRecords, ref errorDescription);
         }
 
 

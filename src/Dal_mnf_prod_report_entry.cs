@@ -27,14 +27,12 @@ namespace CRM.Dal
         /// </summary>
         public static int AddRecord(Ent_mnf_prod_report_entry[] ESD, Ent_mnf_RawMaterial_entry[] ERM, ref int retVal, ref int affectedRecords, ref string errorDescription)
         {
-            int i = DBOperations("I", ESD, ERM, ref retVal, ref affectedRecords, ref errorDescription);
-            return i;
+            return DBOperations("I", ESD, ERM, ref retVal, ref affectedRecords, ref errorDescription);
         }
 
         public static int ModifyRecord(Ent_mnf_prod_report_entry[] ESD, Ent_mnf_RawMaterial_entry[] ERM, ref int retVal, ref int affectedRecords, ref string errorDescription)
         {
-            int i = DBOperations("U", ESD, ERM, ref retVal, ref affectedRecords, ref errorDescription);
-            return i;
+            return DBOperations("U", ESD, ERM, ref retVal, ref affectedRecords, ref errorDescription);
         }
 
         /// <summary>

@@ -48,8 +48,7 @@ namespace CRM.Dal
 
                 // Exceptions are rethrown unchanged. Unlike the CMS classes, callers of this
                 // method must handle database errors themselves.
-                DataSet dsItemList = executeDataSet(SP_GET_ITEMS, values);
-                return dsItemList;
+                return executeDataSet(SP_GET_ITEMS, values);
             }
             catch
             {

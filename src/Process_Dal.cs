@@ -101,47 +101,39 @@ namespace CRM.Dal
             obj[0] = obj_Ent.intCompany_Id;
             obj[1] = obj_Ent.intProcessId;
             obj[2] = Data;
-            DataTable dtrItem = executeDataTable(SP_GET_DETAILS, obj);
-            return dtrItem;
+            return executeDataTable(SP_GET_DETAILS, obj);
         }
 
         public DataTable getProcess(ProductionProcess_Ent obj_Ent)
         {
-            DataTable dtrProcess = getProcessData(obj_Ent, "process");
-            return dtrProcess;
+            return getProcessData(obj_Ent, "process");
         }
         public DataTable getCostFactors(ProductionProcess_Ent obj_Ent)
         {
-            DataTable dtrProcess = getProcessData(obj_Ent, "costfactors");
-            return dtrProcess;
+            return getProcessData(obj_Ent, "costfactors");
         }
         public DataTable getUnits(ProductionProcess_Ent obj_Ent)
         {
-            DataTable dtrProcess = getProcessData(obj_Ent, "unit");
-            return dtrProcess;
+            return getProcessData(obj_Ent, "unit");
         }
         public DataTable getformula(ProductionProcess_Ent obj_Ent)
         {
-            DataTable dtrProcess = getProcessData(obj_Ent, "formula");
-            return dtrProcess;
+            return getProcessData(obj_Ent, "formula");
         }
 
         public DataTable getFinalformula(ProductionProcess_Ent obj_Ent)
         {
             // The keys "Finalformula", "Factor" and "Finale" must match the procedure's expected
             // values exactly, in text and presumably in case.
-            DataTable dtrProcess = getProcessData(obj_Ent, "Finalformula");
-            return dtrProcess;
+            return getProcessData(obj_Ent, "Finalformula");
         }
         public DataTable getfactor(ProductionProcess_Ent obj_Ent)
         {
-            DataTable dtrProcess = getProcessData(obj_Ent, "Factor");
-            return dtrProcess;
+            return getProcessData(obj_Ent, "Factor");
         }
         public DataTable getfinale(ProductionProcess_Ent obj_Ent)
         {
-            DataTable dtrProcess = getProcessData(obj_Ent, "Finale");
-            return dtrProcess;
+            return getProcessData(obj_Ent, "Finale");
         }
         /// <summary>
         /// Calls the details procedure with process id 0 and an empty selector to list processes.
@@ -189,13 +181,11 @@ namespace CRM.Dal
         {
             object[] obj = new object[1];
             obj[0] = process;
-            DataTable dtrItem = executeDataTable(SP_CHECK_PROCESS_TYPE, obj);
-            return dtrItem;
+            return executeDataTable(SP_CHECK_PROCESS_TYPE, obj);
         }
         public DataTable GETIDENTITY()
         {
-            DataTable dtrItem = executeDataTable(SP_GETIDENTITY);
-            return dtrItem;
+            return executeDataTable(SP_GETIDENTITY);
         } 
         /// <summary>
         /// Same selector pattern as getProcessData, but with the cost factor id as an extra third
@@ -208,13 +198,11 @@ namespace CRM.Dal
             obj[1] = obj_Ent.intProcessId;
             obj[2] = obj_Ent.intCostFactorId;
             obj[3] = Data;
-            DataTable dUnit = executeDataTable(SP_GET_UNITDETAILS, obj);
-            return dUnit;
+            return executeDataTable(SP_GET_UNITDETAILS, obj);
         }
         public DataTable getUnitsnew(ProductionProcess_Ent obj_Ent)
         {
-            DataTable dtrProcess = GetUnit(obj_Ent, "unit");
-            return dtrProcess;
+            return GetUnit(obj_Ent, "unit");
         }
 
     }

@@ -69,8 +69,7 @@ namespace CRM.Dal
         public DataTable getBatch(BatchProcess bps)
         {
             object[] cmdParams = { bps.intBatchProcessID, bps.intCompanyID, bps.intCompanyAccountingYearID, bps.intLocationID };
-            DataTable dt = executeDataTable(SP_GET_BATCH_DETAILS, cmdParams);
-            return dt;
+            return executeDataTable(SP_GET_BATCH_DETAILS, cmdParams);
         }
 
         public DataTable getBatchItem(BatchProcessItemDrec[] bpsDrec)
@@ -78,9 +77,7 @@ namespace CRM.Dal
             string Xml_data = CommonMethod.GetXML(bpsDrec, bpsDrec.GetType());
 
             object[] cmdParams = {Xml_data};
-            DataTable dt = executeDataTable("Proc_DisplayView_BatchEntry", cmdParams);
-            
-            return dt;
+            return executeDataTable("Proc_DisplayView_BatchEntry", cmdParams);
         }
 
     }

@@ -25,8 +25,7 @@ namespace CRM.Dal
             
             // affectedRec is passed through but never set, so callers get back whatever value they
             // sent in.
-            int intres = DBOperations(RRIPM, RRIPD,RRIPAD,RRIPCDNote,RPIPPakage, ref retVal, Operation_Type, ref affectedRec, ref Errordescription);
-            return intres;
+            return DBOperations(RRIPM, RRIPD,RRIPAD,RRIPCDNote,RPIPPakage, ref retVal, Operation_Type, ref affectedRec, ref Errordescription);
         }
         
         /// <summary>
@@ -92,8 +91,7 @@ namespace CRM.Dal
         public static int Addrecords(RejectReworkInhouseProduction_Master_Entity RRIPM, RejectReworkInhouseProduction_Drec_Entity[] RRIPD, ref int retVal, ref int affectedRec, ref string Errordescription, string Operation_Type)
         {
 
-            int intres = DBOperations(RRIPM, RRIPD, ref retVal, Operation_Type, ref affectedRec, ref Errordescription);
-            return intres;
+            return DBOperations(RRIPM, RRIPD, ref retVal, Operation_Type, ref affectedRec, ref Errordescription);
         }
 
         /// <summary>

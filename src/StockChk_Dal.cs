@@ -36,8 +36,7 @@ namespace CRM.Dal
                 objParam[13] = objStockChk_Ent.intPackaging;
                 objParam[14] = objStockChk_Ent.intLocation_Id;
 
-                DataSet objDataSet = executeDataSet(SP_GET_QUANTITY, objParam);
-                return objDataSet;
+                return executeDataSet(SP_GET_QUANTITY, objParam);
             }
             catch
             {

@@ -78,34 +78,29 @@ namespace CRM.Dal
         {
             // Data selects which section the procedure returns, either "process", "cfcomponents"
             // or "unit", as used by the methods below.
-            DataTable dt = executeDataTable(SP_GET_DETAILS, new object[] { obj_Ent.intVendorProcessId, Data });
-            return dt;
+            return executeDataTable(SP_GET_DETAILS, new object[] { obj_Ent.intVendorProcessId, Data });
         }
 
         //*******************GET THE PROCESS DETAILS *********************
         public DataTable getProcess(VendorProcess_Ent obj_Ent)
         {
-            DataTable dt = getData(obj_Ent, "process");
-            return dt;
+            return getData(obj_Ent, "process");
         }
         //*************GET THE COST FACTORS DETAILS ***********
         public DataTable getComponentCostFactors(VendorProcess_Ent obj_Ent)
         {
-            DataTable dt = getData(obj_Ent, "cfcomponents");
-            return dt;
+            return getData(obj_Ent, "cfcomponents");
         }
         //*************GET THE UNITS DETAILS ***********
         public DataTable getUnits(VendorProcess_Ent obj_Ent)
         {
-            DataTable dt = getData(obj_Ent, "unit");
-            return dt;
+            return getData(obj_Ent, "unit");
         }
 
         public DataTable getProcessItem1(int intProcessId)
         {
             // Same procedure as getProcessItems, returned as a table instead of a dictionary.
-            DataTable dt = executeDataTable(SP_GET_PROCESS_ITEMS, new object[] { intProcessId });
-            return dt;
+            return executeDataTable(SP_GET_PROCESS_ITEMS, new object[] { intProcessId });
         }
 
     }

@@ -150,8 +150,7 @@ namespace CRM.Dal.CMS.Dal
         /// </summary>
         public static string AddServiceRecords(Ent_InsertUpdateForService IU_Service, Ent_IU_ForServiceProduct[] IU_SerProduct, Ent_IU_ForServiceCustFeedback IU_CustFeed, Ent_IU_ForServicePerson IU_ServicePerson, Ent_IU_ForServiceOutwardProduct[] IU_ServiceOutWardProduct, ref int retVal, ref int affectedRecords, ref string errorDescription)
         {
-            string  op = DBOperations("U", IU_Service, IU_SerProduct, IU_CustFeed, IU_ServicePerson, IU_ServiceOutWardProduct, ref retVal, ref affectedRecords, ref errorDescription);
-            return op;
+            return DBOperations("U", IU_Service, IU_SerProduct, IU_CustFeed, IU_ServicePerson, IU_ServiceOutWardProduct, ref retVal, ref affectedRecords, ref errorDescription);
         }
 
 
