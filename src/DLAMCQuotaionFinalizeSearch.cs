@@ -133,7 +133,7 @@ namespace CRM.Dal
         /// </summary>
         private static DataSet GetAMCQuotationForInvoice(int QuotationId)
         {
-            DataSet da = new DataSet();
+            DataSet ds = new DataSet();
             try
             {
                 AMCParameterForBindQuotatnForInvoice obj = new AMCParameterForBindQuotatnForInvoice();
@@ -148,9 +148,9 @@ namespace CRM.Dal
                 {
                     ad.SelectCommand = cmd;
                     ad.SelectCommand.Connection = conn;
-                    ad.Fill(da);
+                    ad.Fill(ds);
                 }
-                return da;
+                return ds;
             }
             catch (System.Data.SqlClient.SqlException ex)
             {

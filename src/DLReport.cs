@@ -18,7 +18,7 @@ namespace CRM.Dal
         /// </summary>
         public static DataSet GetQuotationReport(int intquotationid, string type)
         {
-            DataSet da = new DataSet();
+            DataSet ds = new DataSet();
             try
             {
                 Database db = DatabaseFactory.CreateDatabase();
@@ -44,19 +44,19 @@ namespace CRM.Dal
                     // Each result set the procedure returns becomes its own table, in order, so
                     // report code that reads tables by index depends on the procedure's select
                     // order.
-                    ad.Fill(da);
+                    ad.Fill(ds);
                 }
-                return da;
+                return ds;
             }
             catch (System.Data.SqlClient.SqlException ex)
             {
                 string szMessage = ex.Message;
-                return da;
+                return ds;
             }
             catch (Exception ex)
             {
                 string szMessage = ex.Message;
-                return da;
+                return ds;
             }
         }
 
@@ -66,7 +66,7 @@ namespace CRM.Dal
         /// </summary>
         public static DataSet GetQuotationReport(int id, string type, int vendorId, string vcrvendorCode)
         {
-            DataSet da = new DataSet();
+            DataSet ds = new DataSet();
             try
             {
                 Database db = DatabaseFactory.CreateDatabase();
@@ -80,25 +80,25 @@ namespace CRM.Dal
                 {
                     ad.SelectCommand = cmd;
                     ad.SelectCommand.Connection = conn;
-                    ad.Fill(da);
+                    ad.Fill(ds);
                 }
-                return da;
+                return ds;
             }
             catch (System.Data.SqlClient.SqlException ex)
             {
                 string szMessage = ex.Message;
-                return da;
+                return ds;
             }
             catch (Exception ex)
             {
                 string szMessage = ex.Message;
-                return da;
+                return ds;
             }
         }
 
         public static DataSet GetSalesOrderDetails(int SalesOrderId)
         {
-            DataSet da = new DataSet();
+            DataSet ds = new DataSet();
 
             try
             {
@@ -111,19 +111,19 @@ namespace CRM.Dal
                 {
                     ad.SelectCommand = cmd;
                     ad.SelectCommand.Connection = conn;
-                    ad.Fill(da);
+                    ad.Fill(ds);
                 }
-                return da;
+                return ds;
             }
             catch (System.Data.SqlClient.SqlException ex)
             {
                 string szMessage = ex.Message;
-                return da;
+                return ds;
             }
             catch (Exception ex)
             {
                 string szMessage = ex.Message;
-                return da;
+                return ds;
             }
 
         }
@@ -134,7 +134,7 @@ namespace CRM.Dal
         /// </summary>
         public static DataSet GetDCReport(int DcId)
         {
-            DataSet da = new DataSet();
+            DataSet ds = new DataSet();
             try
             {
                 Database db = DatabaseFactory.CreateDatabase();
@@ -147,14 +147,14 @@ namespace CRM.Dal
                 {
                     ad.SelectCommand = cmd;
                     ad.SelectCommand.Connection = conn;
-                    ad.Fill(da);
+                    ad.Fill(ds);
                 }
-                return da;
+                return ds;
             }
             catch (Exception ex)
             {
                 string szMessage = ex.Message;
-                return da;
+                return ds;
             }
         }
         /// <summary>
@@ -162,7 +162,7 @@ namespace CRM.Dal
         /// </summary>
         public static DataSet GetGoodsReceiptReport(int invoiceId)
         {
-            DataSet da = new DataSet();
+            DataSet ds = new DataSet();
             try
             {
                 Database db = DatabaseFactory.CreateDatabase();
@@ -175,14 +175,14 @@ namespace CRM.Dal
                 {
                     ad.SelectCommand = cmd;
                     ad.SelectCommand.Connection = conn;
-                    ad.Fill(da);
+                    ad.Fill(ds);
                 }
-                return da;
+                return ds;
             }
             catch (Exception ex)
             {
                 string szMessage = ex.Message;
-                return da;
+                return ds;
             }
         }
         /// <summary>
@@ -191,7 +191,7 @@ namespace CRM.Dal
         /// </summary>
         public static DataSet GetinvoiceReport(int invoiceId, string type)
         {
-            DataSet da = new DataSet();
+            DataSet ds = new DataSet();
             try
             {
                 Database db = DatabaseFactory.CreateDatabase();
@@ -215,19 +215,19 @@ namespace CRM.Dal
                 {
                     ad.SelectCommand = cmd;
                     ad.SelectCommand.Connection = conn;
-                    ad.Fill(da);
+                    ad.Fill(ds);
                 }
-                return da;
+                return ds;
             }
             catch (Exception ex)
             {
                 string szMessage = ex.Message;
-                return da;
+                return ds;
             }
         }
         public static DataSet GetPurchaseOrderDetails(int purchaseOrderId)
         {
-            DataSet da = new DataSet();
+            DataSet ds = new DataSet();
 
             try
             {
@@ -240,19 +240,19 @@ namespace CRM.Dal
                 {
                     ad.SelectCommand = cmd;
                     ad.SelectCommand.Connection = conn;
-                    ad.Fill(da);
+                    ad.Fill(ds);
                 }
-                return da;
+                return ds;
             }
             catch (System.Data.SqlClient.SqlException ex)
             {
                 string szMessage = ex.Message;
-                return da;
+                return ds;
             }
             catch (Exception ex)
             {
                 string szMessage = ex.Message;
-                return da;
+                return ds;
             }
 
         }
@@ -262,7 +262,7 @@ namespace CRM.Dal
         /// </summary>
         public static DataTable GetServiceDetails(int intServiceRecId)
         {
-            DataTable da = new DataTable();
+            DataTable dt = new DataTable();
 
             try
             {
@@ -275,19 +275,19 @@ namespace CRM.Dal
                 {
                     ad.SelectCommand = cmd;
                     ad.SelectCommand.Connection = conn;
-                    ad.Fill(da);
+                    ad.Fill(dt);
                 }
-                return da;
+                return dt;
             }
             catch (System.Data.SqlClient.SqlException ex)
             {
                 string szMessage = ex.Message;
-                return da;
+                return dt;
             }
             catch (Exception ex)
             {
                 string szMessage = ex.Message;
-                return da;
+                return dt;
             }
 
         }
@@ -297,7 +297,7 @@ namespace CRM.Dal
         /// </summary>
         public static DataTable GetInstallationReport(int intServiceRecId)
         {
-            DataTable da = new DataTable();
+            DataTable dt = new DataTable();
 
             try
             {
@@ -310,19 +310,19 @@ namespace CRM.Dal
                 {
                     ad.SelectCommand = cmd;
                     ad.SelectCommand.Connection = conn;
-                    ad.Fill(da);
+                    ad.Fill(dt);
                 }
-                return da;
+                return dt;
             }
             catch (System.Data.SqlClient.SqlException ex)
             {
                 string szMessage = ex.Message;
-                return da;
+                return dt;
             }
             catch (Exception ex)
             {
                 string szMessage = ex.Message;
-                return da;
+                return dt;
             }
 
         }

@@ -116,7 +116,7 @@ namespace CRM.Dal.CMS.Dal
 
         private static DataSet GetLedgerClientDetails(int LedgerId, int AMCId)
         {
-            DataSet da = new DataSet();
+            DataSet ds = new DataSet();
             try
             {
 
@@ -129,9 +129,9 @@ namespace CRM.Dal.CMS.Dal
                 {
                     ad.SelectCommand = cmd;
                     ad.SelectCommand.Connection = conn;
-                    ad.Fill(da);
+                    ad.Fill(ds);
                 }
-                return da;
+                return ds;
             }
             catch (SqlException ex)
             {
@@ -147,7 +147,7 @@ namespace CRM.Dal.CMS.Dal
 
         private static DataSet GetNewClientDetails(int EnquiryId)
         {
-            DataSet da = new DataSet();
+            DataSet ds = new DataSet();
             try
             {
                 NewEnquiry NL = new NewEnquiry();
@@ -165,9 +165,9 @@ namespace CRM.Dal.CMS.Dal
                 {
                     ad.SelectCommand = cmd;
                     ad.SelectCommand.Connection = conn;
-                    ad.Fill(da);
+                    ad.Fill(ds);
                 }
-                return da;
+                return ds;
             }
             catch (SqlException ex)
             {
